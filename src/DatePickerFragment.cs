@@ -1,0 +1,69 @@
+using System;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using AndroidX.Fragment.App;
+using ScrollCalendar;
+
+namespace App.Calendar
+{
+    /// <summary>
+    /// Date picker opening on today that returns the chosen day as text.
+    /// </summary>
+    internal class DatePickerFragment: AndroidX.Fragment.App.DialogFragment
+    {
+        const string BUNDLE_REQUESTCODE = "RequestCode";
+
+        public static DatePickerFragment Create ()
+        {
+            return new DatePickerFragment();
+        }
+
+        public override void OnCreate (Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+
+            // Restores the request code alone; with a null target the result goes through the
+            // activity.
+            if (savedInstanceState != null && savedInstanceState.ContainsKey(BUNDLE_REQUESTCODE))
+            {
+                SetTargetFragment(null, savedInstanceState.GetInt(BUNDLE_REQUESTCODE));
+            }
+        }
+
+        public override void OnSaveInstanceState (Bundle outState)
+        {
+            base.OnSaveInstanceState(outState);
+
+            if (TargetFragment != null) outState.PutInt(BUNDLE_REQUESTCODE, TargetRequestCode);
+        }
+
+        public override Dialog OnCreateDialog (Bundle savedInstanceState)
+        {
+            var today = DateTime.Today;
+            // Android months are zero-based while DateTime.Month is 1 to 12, so March is passed as
+            // 2.
+            return new DatePickerDialog(Context, OnCallBack, today.Year, today.Month -1, today.Day);
+        }
+
+        void OnCallBack (object sender, DatePickerDialog.DateSetEventArgs e)
+        {
+            var intent = new Intent();
+            // Sent as "yyyy-MM-dd", for example "2024-03-07", which the receiver has to parse.
+            intent.PutExtra(DialogResultCodes.DatePickerDialogFragmentResult, e.Date.ToString("yyyy-MM-dd"));
+
+            if (TargetFragment == null)
+            {
+                var pendingIntent = ((Activity)Activity).CreatePendingResult(TargetRequestCode, intent, PendingIntentFlags.OneShot);
+                // A failed send is swallowed; the dialog still closes.
+                try { pendingIntent.Send(Result.Ok); } catch { }
+            }
+            else
+            {
+                TargetFragment.OnActivityResult(TargetRequestCode, (int)Result.Ok, intent);
+            }
+
+            Dismiss();
+        }
+    }
+}

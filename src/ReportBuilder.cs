@@ -1,0 +1,70 @@
+using System;
+using System.Text;
+
+namespace App.Calendar
+{
+    /// <summary>
+    /// Accumulates a text export. The header is written once, by the constructor, before any rows.
+    /// </summary>
+    class ReportBuilder
+    {
+        SeriesStyle style;
+        StringBuilder text = new StringBuilder();
+
+        public ReportBuilder(SeriesStyle style)
+        {
+            this.style = style;
+            AppendHeader();
+        }
+
+        void AppendHeader()
+        {
+            text.Append(StringTable.a(40910));
+        }
+
+        public void AppendBody(CalendarEntry entry)
+        {
+            // Entries with a blank title add no row at all.
+            if (string.IsNullOrWhiteSpace(entry.Title)) return;
+            Func<string, string> quote = value => StringTable.a(40941) + value + StringTable.a(40941);
+            string[] lines;
+            // The first title line becomes the second field, and any further lines are joined into
+            // a third field.
+            lines = entry.Title.Split('\n');
+            StringBuilder body;
+            int index;
+            text.Append(quote(entry.Date.ToString(StringTable.a(40928))));
+            text.Append(StringTable.a(40403));
+            // Quote characters in the first line are replaced so they cannot end the quoted field
+            // early.
+            text.Append(quote(lines[0].Replace(StringTable.a(40941), StringTable.a(40931))));
+            text.Append(StringTable.a(40403));
+            if (lines.Length > 1)
+            {
+                body = new StringBuilder();
+                index = 1;
+                while (index < lines.Length)
+                {
+                    // The separator goes between lines only, never before the first.
+                    if (index > 1)
+                    {
+                        body.Append(StringTable.a(40957));
+                    }
+
+                    body.Append(lines[index]);
+                    index++;
+                }
+
+                text.Append(quote(body.ToString()));
+            }
+
+            // Ends the row.
+            text.Append(StringTable.a(40957));
+        }
+
+        public string ToText()
+        {
+            return text.ToString();
+        }
+    }
+}
