@@ -26,6 +26,8 @@ namespace App.Calendar
             }
         }
 
+        public SelectionMode SelectionMode { get; set; }
+
         public RestoreMode TextSize
         {
             get

@@ -20,8 +20,8 @@ namespace App.Calendar {
 		protected override void OnCreate(Bundle savedInstanceState) {
 			base.OnCreate(savedInstanceState);
 			SetContentView(2131492893);
-			selectedDate = new System.DateTime(Intent.GetLongExtra(StringTable.a(37943), System.DateTime.Today.Ticks));
-			position = Intent.GetIntExtra(StringTable.a(37944), 0);
+			selectedDate = new System.DateTime(Intent.GetLongExtra(StringTable.Get(37943), System.DateTime.Today.Ticks));
+			position = Intent.GetIntExtra(StringTable.Get(37944), 0);
 			// Single throws if no loaded entry has this position, or if more than one does.
 			// Position 0 is used when the intent carries none.
 			style = MainApplication.Instance.LoadedAds.Where(item => item.Position == position).Single();
@@ -55,9 +55,9 @@ namespace App.Calendar {
 			// up by tag. Adding it again would stack a second copy.
 			if (savedInstanceState == null) {
 				calendarFragment = CalendarFragment.NewInstance(selectedDate, position);
-				SupportFragmentManager.BeginTransaction().Add(2131296467, calendarFragment, StringTable.a(38094)).Commit();
+				SupportFragmentManager.BeginTransaction().Add(2131296467, calendarFragment, StringTable.Get(38094)).Commit();
 			} else {
-				calendarFragment = (CalendarFragment)SupportFragmentManager.FindFragmentByTag(StringTable.a(38094));
+				calendarFragment = (CalendarFragment)SupportFragmentManager.FindFragmentByTag(StringTable.Get(38094));
 			}
 		}
 
@@ -68,7 +68,7 @@ namespace App.Calendar {
 		protected override void OnResume() {
 			base.OnResume();
 			// Set on every resume from selectedDate, which is never changed after OnCreate.
-			monthText.Text = selectedDate.ToString(StringTable.a(38108));
+			monthText.Text = selectedDate.ToString(StringTable.Get(38108));
 		}
 
 		protected override void OnSaveInstanceState(Bundle outState) {

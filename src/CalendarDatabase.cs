@@ -21,7 +21,7 @@ namespace App.Calendar
         private Context mContext;
 
         public CalendarDatabase(Context context)
-            : base(context, StringTable.a(38390), null, DATABASE_VERSION)
+            : base(context, StringTable.Get(38390), null, DATABASE_VERSION)
         {
             mContext = context;
         }
@@ -33,42 +33,42 @@ namespace App.Calendar
             db.BeginTransaction();
             try
             {
-                db.ExecSQL(StringTable.a(38274));
+                db.ExecSQL(StringTable.Get(38274));
 
                 // init first launch
                 void insertRecord(int position, string description, int color, int isVisible, int rank, string name, int modeCode, string tag)
                 {
                     var contentValues = new ContentValues();
-                    contentValues.Put(StringTable.a(37170), position);
-                    contentValues.Put(StringTable.a(37325), description);
-                    contentValues.Put(StringTable.a(37312), color);
-                    contentValues.Put(StringTable.a(37338), isVisible);
-                    contentValues.Put(StringTable.a(37330), rank);
-                    contentValues.Put(StringTable.a(37321), name);
-                    contentValues.Put(StringTable.a(37353), modeCode);
-                    contentValues.Put(StringTable.a(37346), tag);
+                    contentValues.Put(StringTable.Get(37170), position);
+                    contentValues.Put(StringTable.Get(37325), description);
+                    contentValues.Put(StringTable.Get(37312), color);
+                    contentValues.Put(StringTable.Get(37338), isVisible);
+                    contentValues.Put(StringTable.Get(37330), rank);
+                    contentValues.Put(StringTable.Get(37321), name);
+                    contentValues.Put(StringTable.Get(37353), modeCode);
+                    contentValues.Put(StringTable.Get(37346), tag);
 
                     // Replace rather than insert, so a row that collides on a unique key is
                     // overwritten instead of failing the whole creation.
-                    db.Replace(StringTable.a(37152), string.Empty, contentValues);
+                    db.Replace(StringTable.Get(37152), string.Empty, contentValues);
                 }
                 // Default groups get positions and ranks 0, 1 and 2, each with a fresh Guid as its
                 // name. Their colors come from resources, resolved through the context kept by the
                 // constructor.
-                insertRecord(0, StringTable.a(38758), ContextCompat.GetColor(mContext, 2131099701), 1, 0, Guid.NewGuid().ToString(StringTable.a(38384)), 0, string.Empty);
-                insertRecord(1, StringTable.a(38782), ContextCompat.GetColor(mContext, 2131099727), 1, 1, Guid.NewGuid().ToString(StringTable.a(38384)), 0, string.Empty);
+                insertRecord(0, StringTable.Get(38758), ContextCompat.GetColor(mContext, 2131099701), 1, 0, Guid.NewGuid().ToString(StringTable.Get(38384)), 0, string.Empty);
+                insertRecord(1, StringTable.Get(38782), ContextCompat.GetColor(mContext, 2131099727), 1, 1, Guid.NewGuid().ToString(StringTable.Get(38384)), 0, string.Empty);
                 // The third default group is created hidden (visible flag 0). The first two are
                 // visible.
-                insertRecord(2, StringTable.a(38774), ContextCompat.GetColor(mContext, 2131099719), 0, 2, Guid.NewGuid().ToString(StringTable.a(38384)), 0, string.Empty);
+                insertRecord(2, StringTable.Get(38774), ContextCompat.GetColor(mContext, 2131099719), 0, 2, Guid.NewGuid().ToString(StringTable.Get(38384)), 0, string.Empty);
                 // These statements run only after the default rows exist, still inside the
                 // creation transaction.
-                db.ExecSQL(StringTable.a(37109));
-                db.ExecSQL(StringTable.a(38590));
-                db.ExecSQL(StringTable.a(38436));
-                db.ExecSQL(StringTable.a(36937));
-                db.ExecSQL(StringTable.a(38670));
-                db.ExecSQL(StringTable.a(36891));
-                db.ExecSQL(StringTable.a(38899));
+                db.ExecSQL(StringTable.Get(37109));
+                db.ExecSQL(StringTable.Get(38590));
+                db.ExecSQL(StringTable.Get(38436));
+                db.ExecSQL(StringTable.Get(36937));
+                db.ExecSQL(StringTable.Get(38670));
+                db.ExecSQL(StringTable.Get(36891));
+                db.ExecSQL(StringTable.Get(38899));
                 // Without this call, EndTransaction rolls everything back and the database stays
                 // empty.
                 db.SetTransactionSuccessful();
@@ -100,18 +100,18 @@ namespace App.Calendar
             try
             {
                 cursor = db.Query(
-                    StringTable.a(37152),
+                    StringTable.Get(37152),
                     new string[] {
-                        StringTable.a(37170),
-                        StringTable.a(37321),
-                        StringTable.a(37325),
-                        StringTable.a(37312),
-                        StringTable.a(37338),
-                        StringTable.a(37330),
-                        StringTable.a(37353),
-                        StringTable.a(37346)
+                        StringTable.Get(37170),
+                        StringTable.Get(37321),
+                        StringTable.Get(37325),
+                        StringTable.Get(37312),
+                        StringTable.Get(37338),
+                        StringTable.Get(37330),
+                        StringTable.Get(37353),
+                        StringTable.Get(37346)
                     },
-                    string.Empty, null, string.Empty, string.Empty, StringTable.a(37371));
+                    string.Empty, null, string.Empty, string.Empty, StringTable.Get(37371));
 
                 // On an empty result IsAfterLast is already true here, so the loop body never
                 // runs.
@@ -163,8 +163,8 @@ namespace App.Calendar
             try
             {
                 cursor = db.Query(
-                    StringTable.a(37152),
-                    new string[] { StringTable.a(37248) }, string.Empty, null, string.Empty, string.Empty, string.Empty);
+                    StringTable.Get(37152),
+                    new string[] { StringTable.Get(37248) }, string.Empty, null, string.Empty, string.Empty, string.Empty);
 
                 cursor.MoveToFirst();
                 if (cursor.IsAfterLast == false)
@@ -200,8 +200,8 @@ namespace App.Calendar
             try
             {
                 cursor = db.Query(
-                    StringTable.a(37152),
-                    new string[] { StringTable.a(37266) }, string.Empty, null, string.Empty, string.Empty, string.Empty);
+                    StringTable.Get(37152),
+                    new string[] { StringTable.Get(37266) }, string.Empty, null, string.Empty, string.Empty, string.Empty);
 
                 cursor.MoveToFirst();
                 if (cursor.IsAfterLast == false)
@@ -237,9 +237,9 @@ namespace App.Calendar
             bool isTransaction = db.InTransaction();
             try
             {
-                cursor = db.Query(StringTable.a(37152),
-                    new string[] { StringTable.a(37170), StringTable.a(37321), StringTable.a(37325), StringTable.a(37312), StringTable.a(37338), StringTable.a(37330), StringTable.a(37353), StringTable.a(37346) },
-                    StringTable.a(37292), new string[] { key }, string.Empty, string.Empty, string.Empty);
+                cursor = db.Query(StringTable.Get(37152),
+                    new string[] { StringTable.Get(37170), StringTable.Get(37321), StringTable.Get(37325), StringTable.Get(37312), StringTable.Get(37338), StringTable.Get(37330), StringTable.Get(37353), StringTable.Get(37346) },
+                    StringTable.Get(37292), new string[] { key }, string.Empty, string.Empty, string.Empty);
 
                 cursor.MoveToFirst();
                 if (cursor.IsAfterLast == false)
@@ -280,11 +280,11 @@ namespace App.Calendar
             SQLiteDatabase db = WritableDatabase;
             ContentValues contentValues = new ContentValues();
 
-            contentValues.Put(StringTable.a(37321), style.Name);
-            contentValues.Put(StringTable.a(37325), style.Description);
-            contentValues.Put(StringTable.a(37170), style.Position);
+            contentValues.Put(StringTable.Get(37321), style.Name);
+            contentValues.Put(StringTable.Get(37325), style.Description);
+            contentValues.Put(StringTable.Get(37170), style.Position);
             // Stored as a packed ARGB int so LoadEntries can rebuild the Color from it.
-            contentValues.Put(StringTable.a(37312), style.Color.ToArgb());
+            contentValues.Put(StringTable.Get(37312), style.Color.ToArgb());
 
             int isVisible;
             if (style.IsVisible == true)
@@ -295,10 +295,10 @@ namespace App.Calendar
             {
                 isVisible = 0;
             }
-            contentValues.Put(StringTable.a(37338), isVisible);
-            contentValues.Put(StringTable.a(37330), style.Rank);
-            contentValues.Put(StringTable.a(37353), style.ModeCode);
-            contentValues.Put(StringTable.a(37346), style.Tag);
+            contentValues.Put(StringTable.Get(37338), isVisible);
+            contentValues.Put(StringTable.Get(37330), style.Rank);
+            contentValues.Put(StringTable.Get(37353), style.ModeCode);
+            contentValues.Put(StringTable.Get(37346), style.Tag);
 
             bool isTransaction = db.InTransaction();
             try
@@ -308,7 +308,7 @@ namespace App.Calendar
                     db.BeginTransaction();
                 }
 
-                db.Replace(StringTable.a(37152), string.Empty, contentValues);
+                db.Replace(StringTable.Get(37152), string.Empty, contentValues);
 
                 if (!isTransaction)
                 {
@@ -343,12 +343,12 @@ namespace App.Calendar
 
                 // All deletes share one transaction when this method starts it, so a failure
                 // partway restores every table.
-                db.Delete(StringTable.a(37286), StringTable.a(37302), new string[] { style.Position.ToString() });
-                db.Delete(StringTable.a(37443), StringTable.a(37302), new string[] { style.Position.ToString() });
+                db.Delete(StringTable.Get(37286), StringTable.Get(37302), new string[] { style.Position.ToString() });
+                db.Delete(StringTable.Get(37443), StringTable.Get(37302), new string[] { style.Position.ToString() });
                 if (!keepEntry)
                 {
-                    db.Delete(StringTable.a(37469), StringTable.a(37302), new string[] { style.Position.ToString() });
-                    db.Delete(StringTable.a(37152), StringTable.a(37302), new string[] { style.Position.ToString() });
+                    db.Delete(StringTable.Get(37469), StringTable.Get(37302), new string[] { style.Position.ToString() });
+                    db.Delete(StringTable.Get(37152), StringTable.Get(37302), new string[] { style.Position.ToString() });
                 }
 
                 if (!isTransaction)
@@ -376,11 +376,11 @@ namespace App.Calendar
             ContentValues contentValues = new ContentValues();
 
             string date = TextHelper.FormatDateLong(entry.Date);
-            contentValues.Put(StringTable.a(37486), date);
-            contentValues.Put(StringTable.a(37170), entry.Index);
-            contentValues.Put(StringTable.a(37483), entry.Title);
-            contentValues.Put(StringTable.a(37321), entry.Note);
-            contentValues.Put(StringTable.a(37473), DateTime.UtcNow.ToString(StringTable.a(37500)));
+            contentValues.Put(StringTable.Get(37486), date);
+            contentValues.Put(StringTable.Get(37170), entry.Index);
+            contentValues.Put(StringTable.Get(37483), entry.Title);
+            contentValues.Put(StringTable.Get(37321), entry.Note);
+            contentValues.Put(StringTable.Get(37473), DateTime.UtcNow.ToString(StringTable.Get(37500)));
 
             bool isTransaction = db.InTransaction();
             try
@@ -391,7 +391,7 @@ namespace App.Calendar
                 }
                 // Replace, so saving an entry again overwrites the earlier row instead of adding a
                 // second one.
-                db.Replace(StringTable.a(37443), string.Empty, contentValues);
+                db.Replace(StringTable.Get(37443), string.Empty, contentValues);
 
                 // Runs on the same db handle inside the same transaction, so entry and lines
                 // commit or roll back together.
@@ -422,22 +422,22 @@ namespace App.Calendar
 
             ContentValues contentValues = new ContentValues();
             date = TextHelper.FormatDateLong(statement.Date);
-            contentValues.Put(StringTable.a(37486), date);
-            contentValues.Put(StringTable.a(37170), statement.Period);
+            contentValues.Put(StringTable.Get(37486), date);
+            contentValues.Put(StringTable.Get(37170), statement.Period);
             // The old lines for this date and period are removed first, so saving replaces the set
             // rather than appending to it. An empty Lines list leaves no lines at all.
-            db.Delete(StringTable.a(37286), StringTable.a(37490),
+            db.Delete(StringTable.Get(37286), StringTable.Get(37490),
                 new string[] { TextHelper.FormatDateLong(statement.Date), statement.Period.ToString() });
             // One ContentValues is reused: the date and period put before the loop go into every
             // row, and each line overwrites only the name, amount and length keys.
             foreach (Statement.StatementLine line in statement.Lines)
             {
-                contentValues.Put(StringTable.a(37403), line.Name);
-                contentValues.Put(StringTable.a(37421), line.Amount);
-                contentValues.Put(StringTable.a(37395), line.Length);
+                contentValues.Put(StringTable.Get(37403), line.Name);
+                contentValues.Put(StringTable.Get(37421), line.Amount);
+                contentValues.Put(StringTable.Get(37395), line.Length);
                 // InsertOrThrow throws on a failed insert. Under SaveItem, that exception skips
                 // SetTransactionSuccessful and the whole save rolls back.
-                db.InsertOrThrow(StringTable.a(37286), string.Empty, contentValues);
+                db.InsertOrThrow(StringTable.Get(37286), string.Empty, contentValues);
             }
         }
 
@@ -457,9 +457,9 @@ namespace App.Calendar
                 {
                     db.BeginTransaction();
                 }
-                db.Delete(StringTable.a(37443), StringTable.a(37415),
+                db.Delete(StringTable.Get(37443), StringTable.Get(37415),
                     new string[] { TextHelper.FormatDateLong(entry.Date), entry.Index.ToString() });
-                db.Delete(StringTable.a(37286), StringTable.a(37415),
+                db.Delete(StringTable.Get(37286), StringTable.Get(37415),
                     new string[] { TextHelper.FormatDateLong(entry.Date), entry.Index.ToString() });
 
                 if (!isTransaction)
@@ -493,7 +493,7 @@ namespace App.Calendar
             try
             {
                 cursor = db.Query(
-                    StringTable.a(37443), new string[] { StringTable.a(37486), StringTable.a(37170), StringTable.a(37483), StringTable.a(37321) }, StringTable.a(37577), new string[] { key }, string.Empty, string.Empty, StringTable.a(37570));
+                    StringTable.Get(37443), new string[] { StringTable.Get(37486), StringTable.Get(37170), StringTable.Get(37483), StringTable.Get(37321) }, StringTable.Get(37577), new string[] { key }, string.Empty, string.Empty, StringTable.Get(37570));
 
                 cursor.MoveToFirst();
                 while (!cursor.IsAfterLast)
@@ -530,10 +530,10 @@ namespace App.Calendar
         public ICursor QueryItemCursor(string key, int index)
         {
             ICursor cursor = WritableDatabase.Query(
-                StringTable.a(37443),
-                new string[] { StringTable.a(37486), StringTable.a(37170), StringTable.a(37483), StringTable.a(37321) },
-                StringTable.a(37302), new string[] { index.ToString() },
-                string.Empty, string.Empty, StringTable.a(37570));
+                StringTable.Get(37443),
+                new string[] { StringTable.Get(37486), StringTable.Get(37170), StringTable.Get(37483), StringTable.Get(37321) },
+                StringTable.Get(37302), new string[] { index.ToString() },
+                string.Empty, string.Empty, StringTable.Get(37570));
             cursor.MoveToFirst();
             return cursor;
         }
@@ -574,29 +574,29 @@ namespace App.Calendar
             string thoroughFare, clauseDate;
             switch (kind)
             {
-                case CalendarKind.TITLE_ASC:
-                    thoroughFare = StringTable.a(37611);
+                case CalendarKind.Sum:
+                    thoroughFare = StringTable.Get(37611);
                     break;
-                case CalendarKind.TITLE_DESC:
-                    thoroughFare = StringTable.a(37547);
+                case CalendarKind.Value:
+                    thoroughFare = StringTable.Get(37547);
                     break;
                 default:
-                    thoroughFare = StringTable.a(37724);
+                    thoroughFare = StringTable.Get(37724);
                     break;
             }
-            clauseDate = StringTable.a(37509);
+            clauseDate = StringTable.Get(37509);
 
             // day is formatted as an integer and placed directly into the SQL text. text is passed
             // only as a bound argument, with a fixed suffix appended before binding.
             ICursor cursor = db.RawQuery(string.Concat(
-                StringTable.a(37646),
+                StringTable.Get(37646),
                 thoroughFare,
-                StringTable.a(37637),
+                StringTable.Get(37637),
                 day.ToString(),
                 clauseDate,
-                StringTable.a(37839)),
+                StringTable.Get(37839)),
                 new string[] {
-                    string.Concat(text, StringTable.a(37871))
+                    string.Concat(text, StringTable.Get(37871))
                 }
             );
             cursor.MoveToFirst();
@@ -639,7 +639,7 @@ namespace App.Calendar
 
             // Put once before the loop. The reused ContentValues carries this index into every
             // row, while row and label are overwritten per item.
-            contentValues.Put(StringTable.a(37170), index);
+            contentValues.Put(StringTable.Get(37170), index);
 
             bool isTransaction = db.InTransaction();
             try
@@ -649,13 +649,13 @@ namespace App.Calendar
                     db.BeginTransaction();
                 }
 
-                db.Delete(StringTable.a(37469), StringTable.a(37869), new string[] { index.ToString() });
+                db.Delete(StringTable.Get(37469), StringTable.Get(37869), new string[] { index.ToString() });
 
                 foreach (DisplayOptions item in links)
                 {
-                    contentValues.Put(StringTable.a(37330), item.Row);
-                    contentValues.Put(StringTable.a(37881), item.Label);
-                    db.Replace(StringTable.a(37469), string.Empty, contentValues);
+                    contentValues.Put(StringTable.Get(37330), item.Row);
+                    contentValues.Put(StringTable.Get(37881), item.Label);
+                    db.Replace(StringTable.Get(37469), string.Empty, contentValues);
                 }
 
                 if (!isTransaction)
@@ -687,8 +687,8 @@ namespace App.Calendar
             try
             {
                 cursor = db.Query(
-                    StringTable.a(37469),
-                    new string[] { StringTable.a(37170), StringTable.a(37330), StringTable.a(37881) }, StringTable.a(37302), new string[] { index.ToString() }, string.Empty, string.Empty, StringTable.a(37884));
+                    StringTable.Get(37469),
+                    new string[] { StringTable.Get(37170), StringTable.Get(37330), StringTable.Get(37881) }, StringTable.Get(37302), new string[] { index.ToString() }, string.Empty, string.Empty, StringTable.Get(37884));
 
                 cursor.MoveToFirst();
                 while (!cursor.IsAfterLast)
@@ -731,9 +731,9 @@ namespace App.Calendar
             try
             {
                 cursor = db.Query(
-                    StringTable.a(37775),
-                    new string[] { StringTable.a(37486), StringTable.a(37767), StringTable.a(37779) },
-                    StringTable.a(37782), new string[] { index.ToString() + StringTable.a(37871) },
+                    StringTable.Get(37775),
+                    new string[] { StringTable.Get(37486), StringTable.Get(37767), StringTable.Get(37779) },
+                    StringTable.Get(37782), new string[] { index.ToString() + StringTable.Get(37871) },
                     string.Empty, string.Empty, string.Empty);
 
                 cursor.MoveToFirst();
@@ -771,8 +771,8 @@ namespace App.Calendar
         {
             SQLiteDatabase db = WritableDatabase;
             ContentValues contentValues = new ContentValues();
-            contentValues.Put(StringTable.a(37486), TextHelper.FormatDateLong(date));
-            contentValues.Put(StringTable.a(37767), string.Empty);
+            contentValues.Put(StringTable.Get(37486), TextHelper.FormatDateLong(date));
+            contentValues.Put(StringTable.Get(37767), string.Empty);
             int value;
             if (flag == true)
             {
@@ -782,7 +782,7 @@ namespace App.Calendar
             {
                 value = 0;
             }
-            contentValues.Put(StringTable.a(37779), value);
+            contentValues.Put(StringTable.Get(37779), value);
 
             bool isTransaction = db.InTransaction();
             try
@@ -791,7 +791,7 @@ namespace App.Calendar
                 {
                     db.BeginTransaction();
                 }
-                db.Replace(StringTable.a(37775), string.Empty,
+                db.Replace(StringTable.Get(37775), string.Empty,
                     contentValues);
                 if (!isTransaction)
                 {
@@ -822,8 +822,8 @@ namespace App.Calendar
                 {
                     db.BeginTransaction();
                 }
-                db.Delete(StringTable.a(37775),
-                    StringTable.a(37577),
+                db.Delete(StringTable.Get(37775),
+                    StringTable.Get(37577),
                     new string[] { TextHelper.FormatDateLong(date) });
                 if (!isTransaction)
                 {
@@ -849,8 +849,8 @@ namespace App.Calendar
             SQLiteDatabase db = WritableDatabase;
             ContentValues contentValues = new ContentValues();
 
-            contentValues.Put(StringTable.a(37321), key);
-            contentValues.Put(StringTable.a(37421), value);
+            contentValues.Put(StringTable.Get(37321), key);
+            contentValues.Put(StringTable.Get(37421), value);
 
             bool isTransaction = db.InTransaction();
             try
@@ -860,7 +860,7 @@ namespace App.Calendar
                     db.BeginTransaction();
                 }
 
-                db.Replace(StringTable.a(37794), string.Empty, contentValues);
+                db.Replace(StringTable.Get(37794), string.Empty, contentValues);
 
                 if (!isTransaction)
                 {
@@ -891,7 +891,7 @@ namespace App.Calendar
                     db.BeginTransaction();
                 }
 
-                db.Delete(StringTable.a(37794), StringTable.a(37292), new string[] { key });
+                db.Delete(StringTable.Get(37794), StringTable.Get(37292), new string[] { key });
 
                 if (!isTransaction)
                 {
@@ -924,7 +924,7 @@ namespace App.Calendar
             try
             {
                 cursor = db.Query(
-                    StringTable.a(37794), new string[] { StringTable.a(37321), StringTable.a(37421) }, string.Empty, null, string.Empty, string.Empty, string.Empty);
+                    StringTable.Get(37794), new string[] { StringTable.Get(37321), StringTable.Get(37421) }, string.Empty, null, string.Empty, string.Empty, string.Empty);
 
                 cursor.MoveToFirst();
                 while (!cursor.IsAfterLast)

@@ -244,7 +244,7 @@ namespace App.Calendar
         /// <param name="e"></param>
         private void Adapter_ItemClick(object sender, PlaylistAdapter.ItemClickEventArgs e)
         {
-            string name = e.Holder.d.Label;
+            string name = e.Holder.Item.Label;
             // An entry with an empty label is not returned, and the dialog stays open.
             if (name.Length == 0)
                 return;

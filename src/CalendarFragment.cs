@@ -144,11 +144,11 @@ namespace App.Calendar {
 
         void UpdateChartData() {
             switch (this.data.Mode) {
-                case CalendarKind.Stacked: {
+                case CalendarKind.Sum: {
                         this.renderStackedBarChart();
                         break;
                     }
-                case CalendarKind.Line: {
+                case CalendarKind.Value: {
                         this.renderSeriesChart();
                         break;
                     }
@@ -188,7 +188,7 @@ namespace App.Calendar {
                 // Each bar group sits at x = n, the month number from 1 to 12, stacking one
                 // segment for each of that month's points.
                 group.AddSegment(true, n, lineData, lineColors);
-                group.Order = first.Header.Count;
+                group.Order = first.Total.Count;
                 chart.AddGroup(group);
             }
 
@@ -233,7 +233,7 @@ namespace App.Calendar {
                 }
 
                 series.Color = first.Points[index].Color;
-                series.Order = first.Header.Count;
+                series.Order = first.Total.Count;
                 chart.AddSeries(series);
             }
 
@@ -273,7 +273,7 @@ namespace App.Calendar {
                 }
 
                 candle.Color = first.Points[index].Color;
-                candle.Index = first.Header.Count;
+                candle.Index = first.Total.Count;
                 chart.AddCandle(candle);
             }
 

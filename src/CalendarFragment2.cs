@@ -292,7 +292,7 @@ namespace App.Calendar
         public void ScrollToDate(DateTime date)
         {
             int offset;
-            if (MainApplication.Settings.PeriodMode == BackupMode.Year)
+            if (MainApplication.Settings.NightMode == BackupMode.NONE)
             {
                 DateTime start = adapter.YearStart;
                 TimeSpan difference = date - new DateTime(start.Year, 1, 1);
@@ -375,7 +375,7 @@ namespace App.Calendar
                 int month;
                 // Month index 0 selects the whole-year data in year mode. Otherwise the selected
                 // month, from 1 to 12, indexes chart.Months.
-                if (MainApplication.Settings.PeriodMode == BackupMode.Year)
+                if (MainApplication.Settings.NightMode == BackupMode.NONE)
                 {
                     month = 0;
                 }

@@ -30,7 +30,7 @@ namespace App.Calendar
 		public override Java.Lang.ICharSequence GetPageTitleFormatted(int position)
 		{
 			// Page titles are numbered from 1 rather than from 0.
-			return new Java.Lang.String(StringTable.a(39214) + (position + 1).ToString());
+			return new Java.Lang.String(StringTable.Get(39214) + (position + 1).ToString());
 		}
 
 		/// <summary>

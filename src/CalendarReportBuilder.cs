@@ -21,11 +21,11 @@ namespace App.Calendar
 
         private void AppendHeader()
         {
-            builder.Append(StringTable.a(38948));
-            builder.Append(StringTable.a(39121));
-            builder.Append(StringTable.a(39164) + style.Description + StringTable.a(40957));
-            builder.Append(StringTable.a(39054) + ((int)style.Mode).ToString() + StringTable.a(40403) + style.Color.ToArgb().ToString() + StringTable.a(40957));
-            builder.Append(StringTable.a(39139) + style.Name + StringTable.a(40957));
+            builder.Append(StringTable.Get(38948));
+            builder.Append(StringTable.Get(39121));
+            builder.Append(StringTable.Get(39164) + style.Description + StringTable.Get(40957));
+            builder.Append(StringTable.Get(39054) + ((int)style.Mode).ToString() + StringTable.Get(40403) + style.Color.ToArgb().ToString() + StringTable.Get(40957));
+            builder.Append(StringTable.Get(39139) + style.Name + StringTable.Get(40957));
         }
 
         public void AppendEntries(CalendarEntry entry)
@@ -37,23 +37,23 @@ namespace App.Calendar
             // Only the first line of the title becomes the summary; every remaining line is joined
             // into the description.
             string[] lines = entry.Title.Split('\n', StringSplitOptions.None);
-            builder.Append(StringTable.a(39083));
-            builder.Append(StringTable.a(39245) + entry.Date.ToString(StringTable.a(40304)) + StringTable.a(40957));
+            builder.Append(StringTable.Get(39083));
+            builder.Append(StringTable.Get(39245) + entry.Date.ToString(StringTable.Get(40304)) + StringTable.Get(40957));
             // Each entry spans exactly one day, ending on the day after its date.
-            builder.Append(StringTable.a(39103) + entry.Date.AddDays(1d).ToString(StringTable.a(40304)) + StringTable.a(40957));
-            builder.Append(StringTable.a(39076) + entry.Note + StringTable.a(40957));
-            builder.Append(StringTable.a(39249) + lines[0].Replace(StringTable.a(39272), StringTable.a(39278)) + StringTable.a(40957));
+            builder.Append(StringTable.Get(39103) + entry.Date.AddDays(1d).ToString(StringTable.Get(40304)) + StringTable.Get(40957));
+            builder.Append(StringTable.Get(39076) + entry.Note + StringTable.Get(40957));
+            builder.Append(StringTable.Get(39249) + lines[0].Replace(StringTable.Get(39272), StringTable.Get(39278)) + StringTable.Get(40957));
             if (lines.Length > 1)
             {
                 StringBuilder description = new StringBuilder();
-                description.Append(StringTable.a(39064));
+                description.Append(StringTable.Get(39064));
                 for (int i = 1; i < lines.Length; i++)
                 {
                     // The separator goes between lines only, so two extra lines give one separator
                     // and none trails the last.
                     if (i > 1)
                     {
-                        description.Append(StringTable.a(38938));
+                        description.Append(StringTable.Get(38938));
                     }
                     description.Append(lines[i]);
                 }
@@ -64,20 +64,20 @@ namespace App.Calendar
                 {
                     if (i > 0)
                     {
-                        builder.Append(StringTable.a(40333));
+                        builder.Append(StringTable.Get(40333));
                     }
-                    builder.Append(chunks[i] + StringTable.a(40957));
+                    builder.Append(chunks[i] + StringTable.Get(40957));
                 }
             }
-            builder.Append(StringTable.a(39267));
+            builder.Append(StringTable.Get(39267));
         }
 
         public string Build()
         {
             // The opening text is inserted at position zero so it lands ahead of the header
             // written by the constructor; calling Build twice would add the wrapper twice.
-            builder.Insert(0, StringTable.a(39294));
-            builder.Append(StringTable.a(39180));
+            builder.Insert(0, StringTable.Get(39294));
+            builder.Append(StringTable.Get(39180));
             return builder.ToString();
         }
 

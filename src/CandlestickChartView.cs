@@ -71,7 +71,7 @@ namespace App.Calendar
             paint_base.Color = Color.DarkGray;
 
             // y軸の最大値表示
-            string max_text = GraphMaxValue.ToString(StringTable.a(40491) + MaxIndex.ToString());
+            string max_text = GraphMaxValue.ToString(StringTable.Get(40491) + MaxIndex.ToString());
             paint_base.GetTextBounds(max_text, 0, max_text.Length, text_rect);
             // The label is centred on the top line by adding half its measured text height to the
             // baseline.
@@ -79,7 +79,7 @@ namespace App.Calendar
 
             // y軸の最小値表示
             int max_text_width = text_rect.Width();
-            string min_text = GraphMinValue.ToString(StringTable.a(40491) + MaxIndex.ToString());
+            string min_text = GraphMinValue.ToString(StringTable.Get(40491) + MaxIndex.ToString());
             paint_base.GetTextBounds(min_text, 0, min_text.Length, text_rect);
             canvas.DrawText(min_text, DensityConverter.ToPixels(3), canvas.Height - height_margin_bottom + text_rect.Height() / 2f, paint_base);
 

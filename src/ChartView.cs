@@ -67,11 +67,11 @@ namespace App.Calendar
             paint.Color = Color.DarkGray;
             // The format string ends with the largest Order across all series, so both labels use
             // the same format.
-            label = maxValue.ToString(StringTable.a(40491) + order);
+            label = maxValue.ToString(StringTable.Get(40491) + order);
             paint.GetTextBounds(label, 0, label.Length, bounds);
             canvas.DrawText(label, DensityConverter.ToPixels(3), top + bounds.Height() / 2.0f, paint);
             var maxLabelWidth = bounds.Width();
-            label = minValue.ToString(StringTable.a(40491) + order);
+            label = minValue.ToString(StringTable.Get(40491) + order);
             paint.GetTextBounds(label, 0, label.Length, bounds);
             canvas.DrawText(label, DensityConverter.ToPixels(3), canvas.Height - bottom + bounds.Height() / 2.0f, paint);
             var labelWidth = Math.Max(maxLabelWidth, bounds.Width());

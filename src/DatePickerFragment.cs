@@ -49,8 +49,8 @@ namespace App.Calendar
         void OnCallBack (object sender, DatePickerDialog.DateSetEventArgs e)
         {
             var intent = new Intent();
-            // Sent as "yyyy-MM-dd", for example "2024-03-07", which the receiver has to parse.
-            intent.PutExtra(DialogResultCodes.DatePickerDialogFragmentResult, e.Date.ToString("yyyy-MM-dd"));
+            // Sent as "yyyyMMdd", for example "20240307", the format CalendarActivity parses.
+            intent.PutExtra(DialogResultCodes.DatePickerDialogFragmentResult, e.Date.ToString("yyyyMMdd"));
 
             if (TargetFragment == null)
             {

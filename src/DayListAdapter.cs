@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Android.Content;
 using Android.Graphics;
+using Android.Util;
 using Android.Views;
 using Android.Widget;
 
@@ -43,6 +45,19 @@ namespace App.Calendar
 			}
         }
 
+		/// <summary>
+		/// The whole year when NightMode is the default, otherwise one month.
+		/// </summary>
+		bool IsYearPeriod => MainApplication.Settings.NightMode == default(BackupMode);
+
+		/// <summary>
+		/// Row 0 is 1 January in year mode and the 1st of YearStart's month otherwise, the same
+		/// start that CalendarFragment2.ScrollToDate counts its offsets from.
+		/// </summary>
+		DateTime PeriodStart => IsYearPeriod ? new DateTime(yearStart.Year, 1, 1) : new DateTime(yearStart.Year, yearStart.Month, 1);
+
+		public override int ItemCount => IsYearPeriod ? new DateTime(yearStart.Year, 12, 31).DayOfYear : DateTime.DaysInMonth(yearStart.Year, yearStart.Month);
+
 		public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
 		{
 			var v = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.item_history_list, parent, false);
@@ -55,6 +70,39 @@ namespace App.Calendar
                 Entries = new List<CalendarEntry>()
             };
 			return vh;
+		}
+
+		/// <summary>
+		/// One cell per visible calendar, each holding that calendar's entry for the day, or a new
+		/// empty one. The cells are rebuilt on every bind, so a recycled row keeps none of the old.
+		/// </summary>
+		public override void OnBindViewHolder(RecyclerView.ViewHolder viewHolder, int position)
+		{
+			var holder = (DayItemViewHolder)viewHolder;
+			var date = PeriodStart.AddDays(position);
+			var key = TextHelper.FormatDateLong(date);
+			holder.TitleLabel.Text = TextHelper.FormatDateMedium(date);
+			// Days marked in HolidayActivity are stored under the same key by SaveFlag.
+			holder.SubtitleLabel.Visibility = entries.ContainsKey(key) ? ViewStates.Visible : ViewStates.Gone;
+
+			List<CalendarEntry> items;
+			using (var db = new CalendarDatabase(Application.Context))
+				db.LoadItemsByKey(key, out items);
+			holder.Entries.Clear();
+			holder.ContentLayout.RemoveAllViews();
+			foreach (var style in MainApplication.Instance.VisibleAds)
+			{
+				var entry = items.FirstOrDefault(item => item.Index == style.Position) ?? new CalendarEntry { Date = date, Index = style.Position };
+				holder.Entries.Add(entry);
+				var cell = GenerateTextView(holder.ContentLayout.Context);
+				cell.SetBackgroundColor(style.Color);
+				TextHelper.ApplyTextContrast(cell, style.Color);
+				cell.SetTextSize(ComplexUnitType.Dip, AppSettings.FontSizeValue(MainApplication.Settings.TextSize));
+				cell.TextFormatted = entry.BuildSpannedText();
+				cell.Click += (sender, e) => ItemSelected?.Invoke(this, new DaySelectedEventArgs { Position = holder.AdapterPosition, Item = entry, ItemView = cell });
+				cell.LongClick += (sender, e) => ItemLongPressed?.Invoke(this, new DaySelectedEventArgs { Position = holder.AdapterPosition, Item = entry, ItemView = cell });
+				holder.ContentLayout.AddView(cell);
+			}
 		}
 
 		private TextView GenerateTextView(Context context)

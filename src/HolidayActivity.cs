@@ -27,9 +27,9 @@ namespace App.Calendar
 
             SetContentView(Resource.Layout.Holiday);
 
-            // The "year" extra holds DateTime ticks, not a year number; without it, today is used,
-            // so the list opens at the current month.
-            date = new DateTime(Intent.GetLongExtra("year", DateTime.Today.Ticks));
+            // The "SelectedMonth" extra holds the calendar's month as DateTime ticks; without it,
+            // today is used, so the list opens at the current month.
+            date = new DateTime(Intent.GetLongExtra("SelectedMonth", DateTime.Today.Ticks));
 
             Toolbar toolbar = FindViewById<Toolbar>(Resource.Id.toolbar);
 

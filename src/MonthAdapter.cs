@@ -98,35 +98,35 @@ namespace App.Calendar
             MonthData month = Months.Months[position];
             // The number of decimal places comes from the count of c in the first month, and that
             // count applies to every card.
-            int decimals = Months.Months[0].c.Count;
-            for (int i = 0; i < month.b.Count; i++)
+            int decimals = Months.Months[0].Total.Count;
+            for (int i = 0; i < month.Points.Count; i++)
             {
-                DataPoint point = month.b[i];
+                DataPoint point = month.Points[i];
                 string label = point.Key;
                 string value = string.Empty;
                 switch (selectedStyle.Mode)
                 {
-                    case CalendarKind.a:
+                    case CalendarKind.Sum:
                         // The format string is built at runtime with decimals inserted as the
                         // precision, so 2 decimals gives two places after the point.
-                        value = string.Format(StringTable.a(39196) + decimals.ToString() + StringTable.a(40454), point.Maximum);
+                        value = string.Format(StringTable.Get(39196) + decimals.ToString() + StringTable.Get(40454), point.Maximum);
                         break;
-                    case CalendarKind.b:
-                        value = string.Format(StringTable.a(39196) + decimals.ToString() + StringTable.a(40454), point.Maximum);
+                    case CalendarKind.Value:
+                        value = string.Format(StringTable.Get(39196) + decimals.ToString() + StringTable.Get(40454), point.Maximum);
                         break;
-                    case CalendarKind.c:
+                    case CalendarKind.Range:
                         // This mode shows both Maximum and Minimum, each with the same precision.
-                        value = string.Format(StringTable.a(39196) + decimals.ToString() + StringTable.a(39191) + decimals.ToString() + StringTable.a(40454), point.Maximum, point.Minimum);
+                        value = string.Format(StringTable.Get(39196) + decimals.ToString() + StringTable.Get(39191) + decimals.ToString() + StringTable.Get(40454), point.Maximum, point.Minimum);
                         break;
                 }
                 View row = CreateRow(holder.Content.Context, label, value, point.Color);
                 holder.Content.AddView(row);
             }
             // A total row is added only in mode a, and only when the month has at least one row.
-            if (month.b.Count > 0 && selectedStyle.Mode == CalendarKind.a)
+            if (month.Points.Count > 0 && selectedStyle.Mode == CalendarKind.Sum)
             {
-                DataPoint total = month.c;
-                View totalRow = CreateRow(holder.Content.Context, TextHelper.GetMessage(selectedStyle.Mode), total.Maximum.ToString(StringTable.a(40491) + decimals.ToString()), Color.White);
+                DataPoint total = month.Total;
+                View totalRow = CreateRow(holder.Content.Context, TextHelper.GetMessage(selectedStyle.Mode), total.Maximum.ToString(StringTable.Get(40491) + decimals.ToString()), Color.White);
                 holder.Content.AddView(totalRow);
             }
         }

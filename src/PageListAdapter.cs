@@ -43,7 +43,7 @@ namespace App.Calendar
 
             // Icon holds the delete image; the drag image is not kept on the holder and is only
             // wired up below.
-            var vh = new ItemViewHolder(itemView) { Title = txtDayOfWeek, Subtitle = catColor, Icon = deleteImg };
+            var vh = new ItemViewHolder(itemView) { TitleLabel = txtDayOfWeek, Subtitle = catColor, Icon = deleteImg };
 
             // Handlers read vh.AdapterPosition at tap time rather than capturing a position, so
             // they stay correct when holders are recycled or items move.
@@ -84,7 +84,7 @@ namespace App.Calendar
         {
             var catVh = viewHolder as ItemViewHolder;
             // Subtitle shows no text; it only carries the category colour as its background.
-            catVh.Title.Text = Items[position].Description;
+            catVh.TitleLabel.Text = Items[position].Description;
             // Color is passed as a packed ARGB int to the Color constructor.
             catVh.Subtitle.SetBackgroundColor(new Color(Items[position].Color));
         }
@@ -92,7 +92,7 @@ namespace App.Calendar
         // Define a simple view holder
         internal class ItemViewHolder : RecyclerView.ViewHolder
         {
-            public TextView Title { get; set; }
+            public TextView TitleLabel { get; set; }
             public TextView Subtitle { get; set; }
             public ImageView Icon { get; set; }
 

@@ -18,7 +18,7 @@ namespace App.Calendar
         {
             // The prefix check needs at least 15 characters, so a shorter string returns false
             // instead of throwing.
-            if (rawData.Length >= 15 && rawData.Substring(0, 15).Equals(StringTable.a(40946)))
+            if (rawData.Length >= 15 && rawData.Substring(0, 15).Equals(StringTable.Get(40946)))
             {
                 return true;
             }
@@ -28,9 +28,9 @@ namespace App.Calendar
         public static PageSettingsParser Parse(string rawData)
         {
             var config = new PageSettingsParser();
-            List<string> lines = rawData.Split(new string[] { StringTable.a(40957) }, StringSplitOptions.RemoveEmptyEntries).ToList();
+            List<string> lines = rawData.Split(new string[] { StringTable.Get(40957) }, StringSplitOptions.RemoveEmptyEntries).ToList();
 
-            if (lines.Count == 0 || lines[0] != StringTable.a(40946))
+            if (lines.Count == 0 || lines[0] != StringTable.Get(40946))
             {
                 return null;
             }
@@ -39,8 +39,8 @@ namespace App.Calendar
 
             // The name and description get defaults first, so they hold values even when the file
             // does not supply them.
-            config.settings.Name = Guid.NewGuid().ToString(StringTable.a(38384));
-            config.settings.Description = StringTable.a(37170);
+            config.settings.Name = Guid.NewGuid().ToString(StringTable.Get(38384));
+            config.settings.Description = StringTable.Get(37170);
 
             config.extractVariables();
 
@@ -50,7 +50,7 @@ namespace App.Calendar
         public static PageSettingsParser ParseLenient(string rawData)
         {
             var config = new PageSettingsParser();
-            List<string> lines = rawData.Split(new string[] { StringTable.a(40957) }, StringSplitOptions.RemoveEmptyEntries).ToList();
+            List<string> lines = rawData.Split(new string[] { StringTable.Get(40957) }, StringSplitOptions.RemoveEmptyEntries).ToList();
 
             if (lines.Count == 0)
             {
@@ -62,7 +62,7 @@ namespace App.Calendar
             // very first line has nothing to join onto, so the whole input is rejected.
             for (int i = 0; i < lines.Count; )
             {
-                if (lines[i].StartsWith(StringTable.a(40333)) || lines[i].StartsWith(StringTable.a(40834)))
+                if (lines[i].StartsWith(StringTable.Get(40333)) || lines[i].StartsWith(StringTable.Get(40834)))
                 {
                     if (i == 0)
                     {
@@ -79,8 +79,8 @@ namespace App.Calendar
             }
             config.m_lines = lines;
 
-            config.settings.Name = Guid.NewGuid().ToString(StringTable.a(38384));
-            config.settings.Description = StringTable.a(37170);
+            config.settings.Name = Guid.NewGuid().ToString(StringTable.Get(38384));
+            config.settings.Description = StringTable.Get(37170);
 
             config.extractVariables();
             config.findEvents();
@@ -94,11 +94,11 @@ namespace App.Calendar
         /// </summary>
         private bool extractVariables()
         {
-            if (!m_lines[0].Equals(StringTable.a(40946)))
+            if (!m_lines[0].Equals(StringTable.Get(40946)))
             {
                 return false;
             }
-            if (!m_lines.Last().Equals(StringTable.a(40832)))
+            if (!m_lines.Last().Equals(StringTable.Get(40832)))
             {
                 return false;
             }
@@ -107,7 +107,7 @@ namespace App.Calendar
             bool hasMarker = false;
             for (int markerCounter = 0; markerCounter < m_lines.Count; markerCounter++)
             {
-                if (m_lines[markerCounter].StartsWith(StringTable.a(40850)))
+                if (m_lines[markerCounter].StartsWith(StringTable.Get(40850)))
                 {
                     hasMarker = true;
                     break;
@@ -118,12 +118,12 @@ namespace App.Calendar
             for (int lineCounter = 0; lineCounter < m_lines.Count; lineCounter++)
             {
                 string line = m_lines[lineCounter];
-                if (line.StartsWith(StringTable.a(40881)))
+                if (line.StartsWith(StringTable.Get(40881)))
                 {
                     settings.Description = getValue(line);
                     found++;
                 }
-                else if (hasMarker && line.StartsWith(StringTable.a(38988)))
+                else if (hasMarker && line.StartsWith(StringTable.Get(38988)))
                 {
                     string[] numbers = getValue(line).Split(',');
                     if (numbers.Length == 2)
@@ -135,7 +135,7 @@ namespace App.Calendar
                     }
                     found++;
                 }
-                else if (line.StartsWith(StringTable.a(39007)))
+                else if (line.StartsWith(StringTable.Get(39007)))
                 {
                     settings.Name = getValue(line);
                     found++;
@@ -156,7 +156,7 @@ namespace App.Calendar
         {
             for (int lineCounter = 0; lineCounter < m_lines.Count; lineCounter++)
             {
-                if (m_lines[lineCounter].StartsWith(StringTable.a(39017)))
+                if (m_lines[lineCounter].StartsWith(StringTable.Get(39017)))
                 {
                     processEvents(lineCounter);
                 }
@@ -175,7 +175,7 @@ namespace App.Calendar
                 for (int lineCounter = i; lineCounter < m_lines.Count; lineCounter++)
                 {
                     string line = m_lines[lineCounter];
-                    if (line.StartsWith(StringTable.a(39012)))
+                    if (line.StartsWith(StringTable.Get(39012)))
                     {
                         start = this.parseDateTimeFromRaw(getValue(line));
                         if (start.Ticks == 0)
@@ -183,7 +183,7 @@ namespace App.Calendar
                             return;
                         }
                     }
-                    else if (line.StartsWith(StringTable.a(39036)))
+                    else if (line.StartsWith(StringTable.Get(39036)))
                     {
                         end = parseDateTimeFromRaw(getValue(line));
                         if (end.Ticks == 0)
@@ -191,7 +191,7 @@ namespace App.Calendar
                             return;
                         }
                     }
-                    else if (line.StartsWith(StringTable.a(39030)))
+                    else if (line.StartsWith(StringTable.Get(39030)))
                     {
                         string value = getValue(line);
                         // A later title line goes in front of the earlier text, joined by the same
@@ -200,22 +200,22 @@ namespace App.Calendar
                         entry.Title = value;
                         if (!String.IsNullOrEmpty(previous))
                         {
-                            entry.Title += StringTable.a(40457);
+                            entry.Title += StringTable.Get(40457);
                             entry.Title += previous;
                         }
                     }
-                    else if (line.StartsWith(StringTable.a(38926)))
+                    else if (line.StartsWith(StringTable.Get(38926)))
                     {
                         string value = getValue(line);
                         if (!String.IsNullOrEmpty(entry.Title))
                         {
-                            entry.Title += StringTable.a(40457);
+                            entry.Title += StringTable.Get(40457);
                         }
                         // Inside the value, one marker is swapped for the separator before it is
                         // appended after the title.
-                        entry.Title += value.Replace(StringTable.a(38938), StringTable.a(40457));
+                        entry.Title += value.Replace(StringTable.Get(38938), StringTable.Get(40457));
                     }
-                    else if (line.StartsWith(StringTable.a(38943)))
+                    else if (line.StartsWith(StringTable.Get(38943)))
                     {
                         break;
                     }
@@ -240,7 +240,7 @@ namespace App.Calendar
             while (start.CompareTo(end) <= 0)
             {
                 entry.Date = start;
-                entry.Note = Guid.NewGuid().ToString(StringTable.a(38384));
+                entry.Note = Guid.NewGuid().ToString(StringTable.Get(38384));
                 // One entry object is reused for every day, so each day stores a clone carrying
                 // that day's date and a fresh note.
                 entries.Add(entry.Clone());
@@ -257,28 +257,28 @@ namespace App.Calendar
             switch (rawDateTime.Length)
             {
                 case 8:
-                    return DateTime.ParseExact(rawDateTime, StringTable.a(40304), null);
+                    return DateTime.ParseExact(rawDateTime, StringTable.Get(40304), null);
                 case 14:
-                    return DateTime.ParseExact(rawDateTime, StringTable.a(40489), null);
+                    return DateTime.ParseExact(rawDateTime, StringTable.Get(40489), null);
                 case 15:
                     if (rawDateTime.Last() == 'Z')
                     {
-                        return DateTime.ParseExact(rawDateTime.Substring(0, 14), StringTable.a(40489), null).ToLocalTime();
+                        return DateTime.ParseExact(rawDateTime.Substring(0, 14), StringTable.Get(40489), null).ToLocalTime();
                     }
                     if (rawDateTime.IndexOf('T') == 8)
                     {
-                        return DateTime.ParseExact(rawDateTime, StringTable.a(38932), null);
+                        return DateTime.ParseExact(rawDateTime, StringTable.Get(38932), null);
                     }
                     break;
                 case 16:
-                    return DateTime.ParseExact(rawDateTime.Substring(0, 15), StringTable.a(38932), null).ToLocalTime();
+                    return DateTime.ParseExact(rawDateTime.Substring(0, 15), StringTable.Get(38932), null).ToLocalTime();
             }
             return new DateTime(0);
         }
 
         private string getValue(string line)
         {
-            int index = line.IndexOf(StringTable.a(40221));
+            int index = line.IndexOf(StringTable.Get(40221));
             if (index == -1)
             {
                 return string.Empty;

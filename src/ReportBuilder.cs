@@ -19,26 +19,26 @@ namespace App.Calendar
 
         void AppendHeader()
         {
-            text.Append(StringTable.a(40910));
+            text.Append(StringTable.Get(40910));
         }
 
         public void AppendBody(CalendarEntry entry)
         {
             // Entries with a blank title add no row at all.
             if (string.IsNullOrWhiteSpace(entry.Title)) return;
-            Func<string, string> quote = value => StringTable.a(40941) + value + StringTable.a(40941);
+            Func<string, string> quote = value => StringTable.Get(40941) + value + StringTable.Get(40941);
             string[] lines;
             // The first title line becomes the second field, and any further lines are joined into
             // a third field.
             lines = entry.Title.Split('\n');
             StringBuilder body;
             int index;
-            text.Append(quote(entry.Date.ToString(StringTable.a(40928))));
-            text.Append(StringTable.a(40403));
+            text.Append(quote(entry.Date.ToString(StringTable.Get(40928))));
+            text.Append(StringTable.Get(40403));
             // Quote characters in the first line are replaced so they cannot end the quoted field
             // early.
-            text.Append(quote(lines[0].Replace(StringTable.a(40941), StringTable.a(40931))));
-            text.Append(StringTable.a(40403));
+            text.Append(quote(lines[0].Replace(StringTable.Get(40941), StringTable.Get(40931))));
+            text.Append(StringTable.Get(40403));
             if (lines.Length > 1)
             {
                 body = new StringBuilder();
@@ -48,7 +48,7 @@ namespace App.Calendar
                     // The separator goes between lines only, never before the first.
                     if (index > 1)
                     {
-                        body.Append(StringTable.a(40957));
+                        body.Append(StringTable.Get(40957));
                     }
 
                     body.Append(lines[index]);
@@ -59,7 +59,7 @@ namespace App.Calendar
             }
 
             // Ends the row.
-            text.Append(StringTable.a(40957));
+            text.Append(StringTable.Get(40957));
         }
 
         public string ToText()

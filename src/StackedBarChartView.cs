@@ -79,7 +79,7 @@ namespace App.Calendar
             paint_base.Color = Color.DarkGray;
 
             // y軸の最大値表示
-            string max_text = GraphMaxValue.ToString(StringTable.a(40491) + MaxOrder.ToString());
+            string max_text = GraphMaxValue.ToString(StringTable.Get(40491) + MaxOrder.ToString());
 
             paint_base.GetTextBounds(max_text, 0, max_text.Length, text_rect);
             // The label is centred on the top line by adding half its text height.
@@ -87,7 +87,7 @@ namespace App.Calendar
 
             //y軸の最小値表示
             int max_text_width = text_rect.Width();
-            string min_text = GraphMinValue.ToString(StringTable.a(40491) + MaxOrder.ToString());
+            string min_text = GraphMinValue.ToString(StringTable.Get(40491) + MaxOrder.ToString());
 
             paint_base.GetTextBounds(min_text, 0, min_text.Length, text_rect);
             canvas.DrawText(min_text, DensityConverter.ToPixels(3), canvas.Height - height_margin_bottom + text_rect.Height() / 2f, paint_base);
@@ -127,7 +127,7 @@ namespace App.Calendar
                 }
                 // The zero-line label sits just above the dashed line, at the left edge of the
                 // plot area.
-                canvas.DrawText(StringTable.a(40409), y_text_width + DensityConverter.ToPixels(2), base_plot - DensityConverter.ToPixels(3), paint_base);
+                canvas.DrawText(StringTable.Get(40409), y_text_width + DensityConverter.ToPixels(2), base_plot - DensityConverter.ToPixels(3), paint_base);
             }
 
             // 横方向を12等分割

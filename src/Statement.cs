@@ -57,7 +57,7 @@ namespace App.Calendar
             // Splitting on LF alone leaves any trailing CR in the row; Parse trims it off both the
             // name and the body.
             string[] rows = text.Split('\n', System.StringSplitOptions.None);
-            string[] matches = (from x in rows where x.IndexOf(StringTable.a(40469)) >= 0 select x).ToArray();
+            string[] matches = (from x in rows where x.IndexOf(StringTable.Get(40469)) >= 0 select x).ToArray();
             for (int index = 0; index < matches.Length; index++) {
                 line = StatementLine.Parse(matches[index]);
                 if (!line.IsValid) {
@@ -125,7 +125,7 @@ namespace App.Calendar
                 string decimalSeparator;
                 string groupSeparator;
 
-                separator = text.IndexOf(StringTable.a(40469));
+                separator = text.IndexOf(StringTable.Get(40469));
                 if (separator == -1) {
                     return result;
                 }
@@ -153,18 +153,18 @@ namespace App.Calendar
                 // Group separators are removed using the current culture, so the same text can
                 // give a different value on devices with other locale settings.
                 value = value.ToLower().Replace(groupSeparator, string.Empty); // 浮動小数点用
-                if (decimalSeparator == StringTable.a(40403)) {
-                    value = value.Replace(StringTable.a(40403), StringTable.a(40405));
+                if (decimalSeparator == StringTable.Get(40403)) {
+                    value = value.Replace(StringTable.Get(40403), StringTable.Get(40405));
                 }
                 // Only text that matches this pattern reaches the query below, because the value
                 // is concatenated into the SQL text.
-                if (!Regex.IsMatch(value, StringTable.a(40717))) {
+                if (!Regex.IsMatch(value, StringTable.Get(40717))) {
                     return result;
                 }
                 try {
                     // SQLite evaluates the expression text and returns a single double. If there
                     // are no rows, Amount stays 0 but the line is still marked valid.
-                    using (Android.Database.ICursor cursor = MainApplication.Database.RawQuery(StringTable.a(40734) + value + StringTable.a(40745), null)) {
+                    using (Android.Database.ICursor cursor = MainApplication.Database.RawQuery(StringTable.Get(40734) + value + StringTable.Get(40745), null)) {
                         cursor.MoveToFirst();
                         if (!cursor.IsAfterLast) {
                             result.Amount = cursor.GetDouble(0);
@@ -174,9 +174,9 @@ namespace App.Calendar
                         // Length is the largest number of digits after the decimal mark in any
                         // operand. For "1.5+2.25" it is 2.
                         result.Length = 0; // 小数点以下の桁数
-                        string[] sections = Regex.Replace(value, StringTable.a(40743), StringTable.a(40333)).Split(' ', System.StringSplitOptions.None);
+                        string[] sections = Regex.Replace(value, StringTable.Get(40743), StringTable.Get(40333)).Split(' ', System.StringSplitOptions.None);
                         foreach (string section in from x in sections select x.Trim()) {
-                            int indexOf = section.IndexOf(StringTable.a(40405));
+                            int indexOf = section.IndexOf(StringTable.Get(40405));
                             if (indexOf < 0) {
                                 continue;
                             }

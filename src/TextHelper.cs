@@ -86,11 +86,11 @@ namespace App.Calendar
         {
             switch (dateTimeType)
             {
-                case CalendarKind.TimeCall:
+                case CalendarKind.Sum:
                     return Application.Context.GetString(Resource.String.calllistTimeCall);
-                case CalendarKind.TimeAlarm:
+                case CalendarKind.Value:
                     return Application.Context.GetString(Resource.String.calllistTimeAlarm);
-                case CalendarKind.TimeStart:
+                case CalendarKind.Range:
                     return Application.Context.GetString(Resource.String.calllistTimeStart);
             }
             return string.Empty;

@@ -14,6 +14,9 @@ namespace App.Calendar
     /// </summary>
     internal class TextInputDialog: AndroidX.Fragment.App.DialogFragment
     {
+        public const string EXTRA = DialogResultCodes.ListDialogEditTextFragmentResult;
+        public const string FRAGMENTNAME = "inputFragment";
+
         const string BUNDLE_TITLE = "Title";
         const string BUNDLE_TEXT = "Text";
         const string BUNDLE_REQUESTCODE = "RequestCode";

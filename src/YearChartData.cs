@@ -55,15 +55,15 @@ namespace App.Calendar
             started = true;
             merge = (total, item) => {
                 switch (displayKind) {
-                    case CalendarKind.a: // 降水量
+                    case CalendarKind.Sum: // 降水量
                         total.Maximum += item.Maximum;
                         break;
 
-                    case CalendarKind.b: // 日照時間
+                    case CalendarKind.Value: // 日照時間
                         total.Maximum += item.Maximum;
                         break;
 
-                    case CalendarKind.c: // 気温
+                    case CalendarKind.Range: // 気温
                         if (started) {
                             // A zero default would otherwise stay as the minimum when every
                             // reading is above zero, or as the maximum when every reading is below
@@ -87,9 +87,9 @@ namespace App.Calendar
                         string key;
                         if (monthIndex != 0) {
                             System.DateTime dt = new System.DateTime(year, monthIndex, 1);
-                            key = dt.ToString(StringTable.a(40823));
+                            key = dt.ToString(StringTable.Get(40823));
                         } else {
-                            key = year.ToString(StringTable.a(40712));
+                            key = year.ToString(StringTable.Get(40712));
                         }
                         using (Android.Database.ICursor cursor = database.QueryFiltered(key, displayKind, sourceId)) {
                             // Reset per slot so the temperature range of one month does not carry
@@ -97,16 +97,16 @@ namespace App.Calendar
                             started = true;
                             DataPoint item;
                             while (database.ReadRecord(cursor, out item)) {
-                                Months[monthIndex].b.Add(item);
-                                merge(Months[monthIndex].c, item);
+                                Months[monthIndex].Points.Add(item);
+                                merge(Months[monthIndex].Total, item);
                             }
                             cursor.Close();
                         }
                         // For kind b the summed Maximum becomes a mean over the records read. With
                         // 3 records of 4, 6 and 8 the result is 18 / 3 = 6. The Count check avoids
                         // a division by zero when the slot is empty.
-                        if (displayKind == CalendarKind.b && Months[monthIndex].b.Count > 0) {
-                            Months[monthIndex].c.Maximum /= Months[monthIndex].b.Count;
+                        if (displayKind == CalendarKind.Value && Months[monthIndex].Points.Count > 0) {
+                            Months[monthIndex].Total.Maximum /= Months[monthIndex].Points.Count;
                         }
                     }
                 }
@@ -117,19 +117,19 @@ namespace App.Calendar
             // month slot keep their default colour.
             MonthData first = Months[0];
             int colorIndex = 0;
-            for (int index = 0; index < first.b.Count; index++) {
+            for (int index = 0; index < first.Points.Count; index++) {
                 Android.Graphics.Color color = MonthColors[colorIndex];
-                first.b[index].Color = color;
+                first.Points[index].Color = color;
                 for (int m = 1; m <= 12; m++) {
                     MonthData data = Months[m];
                     // SingleOrDefault throws if a month holds two points with the same Key. It
                     // gives null when there is none, which leaves that month unchanged.
-                    Pair<int, DataPoint> match = data.b
+                    Pair<int, DataPoint> match = data.Points
                         .Select((p, n) => new Pair<int, DataPoint>(n, p))
-                        .Where(x => x.Second.Key.Equals(first.b[index].Key))
+                        .Where(x => x.Second.Key.Equals(first.Points[index].Key))
                         .SingleOrDefault();
                     if (match != null) {
-                        data.b[match.First].Color = color;
+                        data.Points[match.First].Color = color;
                     }
                 }
                 colorIndex++;

@@ -1,0 +1,7 @@
+namespace App.Calendar
+{
+    internal enum SelectionMode
+    {
+        Enabled
+    }
+}
