@@ -18,13 +18,17 @@ namespace AndroidX.LocalBroadcastManager.Content
 {
     public class LocalBroadcastManager
     {
+        // One per process, as on Android, so a receiver registered through one GetInstance call
+        // is found again by the next.
+        private static readonly LocalBroadcastManager instance = new LocalBroadcastManager();
+
         private readonly List<(BroadcastReceiver Receiver, IntentFilter Filter)> receivers = new List<(BroadcastReceiver, IntentFilter)>();
 
         private LocalBroadcastManager()
         {
         }
 
-        public static LocalBroadcastManager GetInstance(Context context) => new LocalBroadcastManager();
+        public static LocalBroadcastManager GetInstance(Context context) => instance;
 
         public void RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) => receivers.Add((receiver, filter));
 
