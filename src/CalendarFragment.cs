@@ -171,7 +171,7 @@ namespace App.Calendar {
             chart.SetBackgroundColor(Color.White);
             chart.LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
 
-            // Months[0] serves as the reference month: its Header count sets each group's Order,
+            // Months[0] serves as the reference month: its Total count sets each group's Order,
             // while the loop draws only indices 1 to 12, so Months must hold at least 13 entries.
             MonthData first = this.chartData.Months[0];
 

@@ -21,7 +21,7 @@ namespace App.Calendar
         public event EventHandler<DaySelectedEventArgs> ItemSelected;
 		
 		/// <summary>
-		/// Only its year is used; assigning this property reloads the entries for that year.
+		/// Its month is used in month mode; assigning this property reloads the entries of its year.
 		/// </summary>
 		DateTime yearStart;
         Dictionary<string, EntryDraft> entries;

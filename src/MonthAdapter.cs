@@ -96,7 +96,7 @@ namespace App.Calendar
             holder.Content.RemoveAllViews();
 
             MonthData month = Months.Months[position];
-            // The number of decimal places comes from the count of c in the first month, and that
+            // The number of decimal places comes from the first month's Total count, and that
             // count applies to every card.
             int decimals = Months.Months[0].Total.Count;
             for (int i = 0; i < month.Points.Count; i++)
@@ -122,7 +122,7 @@ namespace App.Calendar
                 View row = CreateRow(holder.Content.Context, label, value, point.Color);
                 holder.Content.AddView(row);
             }
-            // A total row is added only in mode a, and only when the month has at least one row.
+            // A total row is added only for CalendarKind.Sum, and only when the month has at least one row.
             if (month.Points.Count > 0 && selectedStyle.Mode == CalendarKind.Sum)
             {
                 DataPoint total = month.Total;

@@ -102,7 +102,7 @@ namespace App.Calendar
                             }
                             cursor.Close();
                         }
-                        // For kind b the summed Maximum becomes a mean over the records read. With
+                        // For CalendarKind.Value the summed Maximum becomes a mean over the records read. With
                         // 3 records of 4, 6 and 8 the result is 18 / 3 = 6. The Count check avoids
                         // a division by zero when the slot is empty.
                         if (displayKind == CalendarKind.Value && Months[monthIndex].Points.Count > 0) {
