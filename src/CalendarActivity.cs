@@ -175,12 +175,14 @@ namespace App.Calendar {
 					path = this.Intent.Data.Path;
 				} else {
 					// For content URIs the file path is read from the "_data" column. When the
-					// cursor is null or empty, path stays empty, the extension check fails and
-					// nothing is shown.
+					// cursor is null or empty, has no such column or holds no path, path stays
+					// empty, the extension check fails and nothing is shown.
 					Android.Database.ICursor cursor = this.ContentResolver.Query(this.Intent.Data, null, null, null, null);
-					if (cursor != null && cursor.MoveToFirst()) {
-						path = cursor.GetString(cursor.GetColumnIndex("_data"));
+					if (cursor != null && cursor.MoveToFirst() && cursor.GetColumnIndex("_data") >= 0) {
+						path = cursor.GetString(cursor.GetColumnIndex("_data")) ?? String.Empty;
 					}
+					if (cursor != null)
+						cursor.Close();
 				}
 
 				if (System.IO.Path.GetExtension(path).ToLower() == ".ics") {
@@ -243,8 +245,8 @@ namespace App.Calendar {
 			MenuItemStyler styler = new MenuItemStyler();
 			styler.IconTint = new Android.Graphics.Color(ContextCompat.GetColor(this, Resource.Color.PrimaryText));
 			MenuInflater.Inflate(Resource.Menu.Calendar, menu);
-			StringExtensions.Apply<IMenuItem>(menu.FindItem(Resource.Id.ActionGoToday), styler.ShowIfRoom);
-			StringExtensions.Apply<IMenuItem>(menu.FindItem(Resource.Id.ActionCalendars), styler.ShowAlways);
+			StringExtensions.Apply<IMenuItem>(menu.FindItem(Resource.Id.ActionGoToday), styler.ShowAlways);
+			StringExtensions.Apply<IMenuItem>(menu.FindItem(Resource.Id.ActionCalendars), styler.ShowIfRoom);
 
 			return true;
 		}
@@ -327,7 +329,7 @@ namespace App.Calendar {
 					// When parsing fails, nothing changes.
 					if (System.DateTime.TryParseExact(data.GetStringExtra("SelectedMonth"), "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out System.DateTime selectedDate)) {
 						this.currentMonth = new System.DateTime(selectedDate.Year, selectedDate.Month, 1);
-						this.headerText.Text = selectedDate.ToString("MMMM yyyy");
+						this.UpdateHeader();
 						calendarFragment.UpdateSelectedDate(this.currentMonth);
 						calendarFragment.ScrollToDate(selectedDate);
 					}
@@ -578,12 +580,12 @@ namespace App.Calendar {
 
 			public MenuItemStyler() { }
 
-			internal void ShowIfRoom(IMenuItem item) {
+			internal void ShowAlways(IMenuItem item) {
 				item.SetShowAsAction(ShowAsAction.Always);
 				DrawableTint.ApplyTint(item.Icon, this.IconTint);
 			}
 
-			internal void ShowAlways(IMenuItem item) {
+			internal void ShowIfRoom(IMenuItem item) {
 				item.SetShowAsAction(ShowAsAction.IfRoom);
 				DrawableTint.ApplyTint(item.Icon, this.IconTint);
 			}

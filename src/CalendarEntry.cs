@@ -143,11 +143,12 @@ namespace App.Calendar
 			// Each line is marked on its own, so a match on one line underlines only that line.
 			予定行 = this.Title.Split('\n');
 			開始IX = 0;
+			int 行番号 = 0;
 			foreach (string 予定行の最中 in 予定行)
 			{
 				// The separator goes before every line but the first, restoring the original
-				// breaks.
-				if (結果.Length() > 0)
+				// breaks, leading empty lines included.
+				if (行番号++ > 0)
 				{
 					結果.Append("\n");
 				}

@@ -557,6 +557,10 @@ namespace App.Calendar
                 // share step is skipped.
                 await Task.Run(job.CleanupAndExport);
             }
+            catch
+            {
+                return;
+            }
             finally
             {
                 isExporting = false;

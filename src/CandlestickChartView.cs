@@ -42,11 +42,11 @@ namespace App.Calendar
 
             if (plot_points.Count > 0)
             {
-                // The scale comes from the groups' High and Low. Each group needs at least one
-                // visible range, because Max or Min over an empty float sequence throws. With no
-                // groups at all, both ends stay 0.
-                GraphMaxValue = plot_points.Max(point => point.High);
-                GraphMinValue = plot_points.Min(point => point.Low);
+                // The scale comes from the High and Low of the groups that have a visible range,
+                // because a group without one has neither. With no such group, both ends stay 0.
+                List<CandleGroup> visible_points = plot_points.Where(point => point.ranges.Any(range => range.IsVisible)).ToList();
+                GraphMaxValue = visible_points.Select(point => point.High).DefaultIfEmpty().Max();
+                GraphMinValue = visible_points.Select(point => point.Low).DefaultIfEmpty().Min();
                 // MaxIndex is appended to the format prefix, so it sets how the axis labels are
                 // formatted.
                 MaxIndex = plot_points.Max(point => point.Index);
@@ -108,7 +108,8 @@ namespace App.Calendar
             float month_width = chart_width / 12f;
 
             // 縦横比
-            float GraphRatio = graph_height / GraphStep;
+            // Equal values give a zero step, and then every end sits on the x axis.
+            float GraphRatio = GraphStep == 0 ? 0 : graph_height / GraphStep;
 
             // Label i is drawn at i * month_width, so Index 1 to 12 lines up with months 1 to 12.
             // Index 0 would land on the label column's edge.

@@ -49,12 +49,13 @@ namespace App.Calendar
             float maxValue = 0f;
             float minValue = 0f;
             int order = 0;
-            // Max and Min throw on an empty sequence, so with no series both bounds and the order
-            // stay at zero.
+            // Max and Min throw on an empty sequence, so only series with a valued point set the
+            // bounds, and with no series both bounds and the order stay at zero.
             if (series.Count > 0)
             {
-                maxValue = series.Select(val => val.MaxValue).Max();
-                minValue = series.Select(val => val.MinValue).Min();
+                var valued = series.Where(val => val.Points.Any(point => point.HasValue)).ToList();
+                maxValue = valued.Select(val => val.MaxValue).DefaultIfEmpty().Max();
+                minValue = valued.Select(val => val.MinValue).DefaultIfEmpty().Min();
                 order = series.Select(val => val.Order).Max();
             }
 
@@ -88,8 +89,9 @@ namespace App.Calendar
             // on the plot's right edge.
             stepX = plotWidth / 12f;
             // Maps the value range onto the plot height. With min 10, max 30 and height 200, one
-            // unit is 10 px, and a value of 20 is drawn 100 px below top.
-            scaleY = plotHeight / range;
+            // unit is 10 px, and a value of 20 is drawn 100 px below top. Equal values give a zero
+            // range, and then every point sits on the x axis.
+            scaleY = range == 0 ? 0 : plotHeight / range;
             for (month = 1; month <= 12; month++)
             {
                 monthLabel = month.ToString();

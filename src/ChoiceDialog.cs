@@ -40,9 +40,9 @@ namespace App.Calendar
         {
             base.OnCreate(savedInstanceState);
 
-            // The target fragment reference does not survive recreation here, so only the request
-            // code is kept and reattached with a null target; results then go back through the
-            // activity.
+            // The fragment manager restores a target fragment with its code. Without a target only
+            // the request code is kept, and it is reattached with a null target; results then go
+            // back through the activity.
             if (savedInstanceState != null && savedInstanceState.ContainsKey(BUNDLE_REQUESTCODE))
             {
                 SetTargetFragment(null, savedInstanceState.GetInt(BUNDLE_REQUESTCODE));
@@ -53,7 +53,7 @@ namespace App.Calendar
         {
             base.OnSaveInstanceState(outState);
 
-            if (TargetFragment != null) outState.PutInt(BUNDLE_REQUESTCODE, TargetRequestCode);
+            if (TargetFragment == null) outState.PutInt(BUNDLE_REQUESTCODE, TargetRequestCode);
         }
 
         public override Dialog OnCreateDialog (Bundle savedInstanceState)

@@ -23,8 +23,8 @@ namespace App.Calendar
         {
             base.OnCreate(savedInstanceState);
 
-            // Restores the request code alone; with a null target the result goes through the
-            // activity.
+            // The code was saved only when there was no target, so it comes back with a null target
+            // and the result goes through the activity. A target keeps its own code.
             if (savedInstanceState != null && savedInstanceState.ContainsKey(BUNDLE_REQUESTCODE))
             {
                 SetTargetFragment(null, savedInstanceState.GetInt(BUNDLE_REQUESTCODE));
@@ -35,7 +35,7 @@ namespace App.Calendar
         {
             base.OnSaveInstanceState(outState);
 
-            if (TargetFragment != null) outState.PutInt(BUNDLE_REQUESTCODE, TargetRequestCode);
+            if (TargetFragment == null) outState.PutInt(BUNDLE_REQUESTCODE, TargetRequestCode);
         }
 
         public override Dialog OnCreateDialog (Bundle savedInstanceState)

@@ -35,8 +35,8 @@ namespace App.Calendar
             int index;
             text.Append(quote(entry.Date.ToString(StringTable.Get(40928))));
             text.Append(StringTable.Get(40403));
-            // Quote characters in the first line are replaced so they cannot end the quoted field
-            // early.
+            // Quote characters are replaced, here and in the further lines, so they cannot end the
+            // quoted field early.
             text.Append(quote(lines[0].Replace(StringTable.Get(40941), StringTable.Get(40931))));
             text.Append(StringTable.Get(40403));
             if (lines.Length > 1)
@@ -51,7 +51,7 @@ namespace App.Calendar
                         body.Append(StringTable.Get(40957));
                     }
 
-                    body.Append(lines[index]);
+                    body.Append(lines[index].Replace(StringTable.Get(40941), StringTable.Get(40931)));
                     index++;
                 }
 

@@ -279,11 +279,21 @@ namespace App.Calendar
             {
                 await Task.Run(() => worker.CopyBackup());
             }
+            catch
+            {
+                Toast.MakeText(this, Resource.String.message_export_fail, ToastLength.Long).Show();
+            }
             finally
             {
                 isBusy = false;
 
                 DismissProgressDialog();
+            }
+
+            // Without a copy to share, the failure has been shown and no chooser opens.
+            if (worker.fileUri == null)
+            {
+                return;
             }
 
             Intent intent = new Intent(Intent.ActionSend);
@@ -440,8 +450,8 @@ namespace App.Calendar
             {
                 var data_dir = owner.GetDatabasePath("my_planner.db");
 
-                // If there is no database file yet, the worker only toasts, and fileUri stays null
-                // for the share intent.
+                // If there is no database file yet, the worker only toasts, and fileUri stays null,
+                // so nothing is shared.
                 if (!data_dir.Exists())
                 {
                     owner.RunOnUiThread(() =>
@@ -520,16 +530,23 @@ namespace App.Calendar
                     byte[] bytes = new byte[4096];
                     int num;
 
-                    // Read returns -1 at end of stream, so the loop copies the picked content in
-                    // chunks of up to 4096 bytes until it is exhausted.
-                    while ((num = bis.Read(bytes)) != -1)
+                    try
                     {
-                        bos.Write(bytes, 0, num);
-                    }
+                        // Read returns -1 at end of stream, so the loop copies the picked content in
+                        // chunks of up to 4096 bytes until it is exhausted.
+                        while ((num = bis.Read(bytes)) != -1)
+                        {
+                            bos.Write(bytes, 0, num);
+                        }
 
-                    bos.Flush();
-                    bos.Close();
-                    bis.Close();
+                        bos.Flush();
+                    }
+                    finally
+                    {
+                        // Both streams are closed even when a read or write throws.
+                        bos.Close();
+                        bis.Close();
+                    }
 
                     var data_dir = owner.GetDatabasePath("my_planner.db");
                     SQLiteDatabase db = null;
@@ -552,10 +569,10 @@ namespace App.Calendar
 
                         count = db.RawQuery(query, null);
 
-                        int number = count.Count;
+                        int number = count.MoveToFirst() ? count.GetInt(0) : 0;
 
-                        // The restored file replaces the live database only when the cursor
-                        // reports exactly 4. Any other count returns early, and the finally block
+                        // The restored file replaces the live database only when the query counts
+                        // exactly 4 tables. Any other count returns early, and the finally block
                         // still deletes the temporary copy.
                         if (number == 4)
                         {

@@ -61,7 +61,8 @@ namespace App.Calendar
             float graph_height = canvas.Height - height_margin_top - height_margin_bottom;
 
             //縦横比
-            float GraphRatio = graph_height / GraphStep;
+            // With every value 0 the step is zero, and so is the ratio.
+            float GraphRatio = GraphStep == 0 ? 0 : graph_height / GraphStep;
 
             // プロット座標の基準位置
             float base_plot = height_margin_top + GraphRatio * (GraphStep + GraphMinValue);
@@ -118,9 +119,9 @@ namespace App.Calendar
                 // 破線描画
                 for (int i = 0; i < dot_max_width; i += dot_length)
                 {
-                    // Dashes are drawn only at even offsets, which leaves gaps between segments of
-                    // the zero line.
-                    if (i % 2 == 0)
+                    // Every other step is drawn, which leaves gaps between segments of the zero
+                    // line.
+                    if ((i / dot_length) % 2 == 0)
                     {
                         canvas.DrawLine(y_text_width + i, base_plot, y_text_width + i + dot_length, base_plot, paint_base);
                     }

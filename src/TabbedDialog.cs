@@ -31,8 +31,8 @@ namespace App.Calendar
         {
             base.OnCreate(savedInstanceState);
 
-            // Only the request code is restored; the target fragment itself is not, so later
-            // results go to the activity.
+            // The code was saved only when there was no target; the fragment manager restores a
+            // target fragment with its code, so this runs for the activity's requests alone.
             if (savedInstanceState != null && savedInstanceState.ContainsKey(BUNDLE_REQUESTCODE))
             {
                 SetTargetFragment(null, savedInstanceState.GetInt(BUNDLE_REQUESTCODE));
@@ -43,7 +43,7 @@ namespace App.Calendar
         {
             base.OnSaveInstanceState(outState);
 
-            if (TargetFragment != null) outState.PutInt(BUNDLE_REQUESTCODE, TargetRequestCode);
+            if (TargetFragment == null) outState.PutInt(BUNDLE_REQUESTCODE, TargetRequestCode);
         }
 
         public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

@@ -41,8 +41,8 @@ namespace App.Calendar
         {
             base.OnCreate(savedInstanceState);
 
-            // Only the request code is carried across recreation; the target itself is lost and
-            // results go to the activity.
+            // The code was saved only when there was no target, so it comes back with a null target
+            // and results go to the activity. A target keeps its own code.
             if (savedInstanceState != null && savedInstanceState.ContainsKey(BUNDLE_REQUESTCODE))
             {
                 SetTargetFragment(null, savedInstanceState.GetInt(BUNDLE_REQUESTCODE));
@@ -53,7 +53,7 @@ namespace App.Calendar
         {
             base.OnSaveInstanceState(outState);
 
-            if (TargetFragment != null) outState.PutInt(BUNDLE_REQUESTCODE, TargetRequestCode);
+            if (TargetFragment == null) outState.PutInt(BUNDLE_REQUESTCODE, TargetRequestCode);
         }
 
         public override Dialog OnCreateDialog (Bundle savedInstanceState)

@@ -40,8 +40,8 @@ namespace App.Calendar
         {
             base.OnCreate(savedInstanceState);
 
-            // Only the request code is restored; the target fragment is not, so results then go
-            // through the activity.
+            // The code was saved only when there was no target, so it comes back with a null target
+            // and results then go through the activity. A target keeps its own code.
             if (savedInstanceState != null && savedInstanceState.ContainsKey(BUNDLE_REQUESTCODE))
             {
                 SetTargetFragment(null, savedInstanceState.GetInt(BUNDLE_REQUESTCODE));
@@ -52,7 +52,7 @@ namespace App.Calendar
         {
             base.OnSaveInstanceState(outState);
 
-            if (TargetFragment != null) outState.PutInt(BUNDLE_REQUESTCODE, TargetRequestCode);
+            if (TargetFragment == null) outState.PutInt(BUNDLE_REQUESTCODE, TargetRequestCode);
         }
 
         public override Dialog OnCreateDialog (Bundle savedInstanceState)

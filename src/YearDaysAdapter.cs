@@ -14,7 +14,7 @@ namespace App.Calendar
 {
 	/// <summary>
 	/// Shows one checkbox per day of a year, starting on 1 January; checked state comes from the
-	/// saved marks loaded at construction.
+	/// saved marks loaded at construction, which each tick or untick keeps up to date.
 	/// </summary>
 	internal class YearDaysAdapter : RecyclerView.Adapter
 	{
@@ -45,12 +45,18 @@ namespace App.Calendar
 				var check = (CheckBox)sender;
 				using var db = new CalendarDatabase(Application.Context);
 				int background = Resource.Color.biright;
+				// The loaded marks follow the database, so a rebound day shows what was saved.
+				var key = TextHelper.FormatDateLong(vh.Date);
 				if (check.Checked)
+				{
 					db.SaveFlag(vh.Date, true);
+					data[key] = new EntryDraft { Name = key, Order = 1 };
+				}
 				else
 				{
 					// Unticking removes the record for that date rather than saving a false flag.
 					db.DeleteByDate(vh.Date);
+					data.Remove(key);
 					background = Resource.Color.unchecked_border;
 				}
 				check.SetBackgroundResource(background);
@@ -66,8 +72,8 @@ namespace App.Calendar
 			// a leap year.
 			var date = dateTime.AddDays(position);
 			vh.Date = date;
-			// Must match the key format used by LoadPageMap, or no saved day is ever found.
-			var key = date.ToString("yMd");
+			// Must match the key SaveFlag writes and LoadPageMap reads, or no saved day is ever found.
+			var key = TextHelper.FormatDateLong(date);
 			var exists = data.ContainsKey(key);
 			var value = exists ? data[key] : default;
 			vh.DayCheckBox.Text = $"{date.ToString("M月")}{date.ToString("d日")}";

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Android.Graphics;
 using Xunit;
@@ -41,6 +42,36 @@ namespace App.Calendar.Tests
 
             Assert.Equal(7f, series.MaxValue);
             Assert.Equal(4f, series.MinValue);
+        }
+
+        [Fact]
+        public void AGroupOrSeriesWithNothingShownIsLeftOutOfTheScale()
+        {
+            var candles = new Candles();
+            candles.AddCandle(new CandlestickChartView.CandleGroup());
+            var hidden = new CandlestickChartView.CandleGroup();
+            hidden.AddRange(false, 1, 5, 8);
+            candles.AddCandle(hidden);
+            var lines = new Lines();
+            var empty = new ChartView.DataSeries();
+            empty.AddPoint(false, 1, 4);
+            lines.AddSeries(empty);
+
+            // The scale is worked out before the first use of the canvas, which needs a device here.
+            Assert.StartsWith("Canvas.Height", Assert.Throws<NotSupportedException>(() => candles.Draw(new Canvas())).Message);
+            Assert.StartsWith("Canvas.Height", Assert.Throws<NotSupportedException>(() => lines.Draw(new Canvas())).Message);
+        }
+
+        class Candles : CandlestickChartView
+        {
+            public Candles() : base(null) { }
+            public void Draw(Canvas canvas) => OnDraw(canvas);
+        }
+
+        class Lines : ChartView
+        {
+            public Lines() : base(null) { }
+            public void Draw(Canvas canvas) => OnDraw(canvas);
         }
     }
 }
