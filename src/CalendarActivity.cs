@@ -428,7 +428,7 @@ namespace App.Calendar {
 
 				// The dialog is kept in a static field rather than shown, and OnResume shows it.
 				// The URI waits in pendingImportUri until the dialog returns its result.
-				importDialog = TextViewDialog.Create4(title, message);
+				importDialog = TextViewDialog.Create(title, message);
 				pendingImportUri = uri;
 			}
 		}
@@ -440,7 +440,7 @@ namespace App.Calendar {
 			importTask.Owner = this;
 			importTask.Source = uri;
 			if(this.SupportFragmentManager.FindFragmentByTag("ImportLoadingDialogFragment") == null) {
-				loadingDialog = MessageDialog.Create2(this.GetString(Resource.String.BackupProgressShort));
+				loadingDialog = MessageDialog.Create(this.GetString(Resource.String.BackupProgressShort));
 				loadingDialog.Show(this.SupportFragmentManager, "ImportLoadingDialogFragment");
 			}
 

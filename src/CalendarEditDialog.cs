@@ -301,7 +301,7 @@ namespace App.Calendar
             // The tag check stops a fast second tap from opening a second input dialog.
             if (ParentFragmentManager.FindFragmentByTag(TextInputDialog.FRAGMENTNAME) == null)
             {
-                TextInputDialog newFragment = TextInputDialog.Create5(GetString(Resource.String.window_title_add_calendar), string.Empty);
+                TextInputDialog newFragment = TextInputDialog.Create(GetString(Resource.String.window_title_add_calendar), string.Empty);
 
                 // Targeting this fragment sends the typed text to OnActivityResult below. The
                 // Add/Edit code tells the two cases apart there.
@@ -326,7 +326,7 @@ namespace App.Calendar
                 // Same guard as for Add: only one input dialog at a time.
                 if (ParentFragmentManager.FindFragmentByTag(TextInputDialog.FRAGMENTNAME) == null)
                 {
-                    TextInputDialog newFragment = TextInputDialog.Create5(GetString(Resource.String.window_title_edit_calendar), adapter.Items[selectedPosition].Label);
+                    TextInputDialog newFragment = TextInputDialog.Create(GetString(Resource.String.window_title_edit_calendar), adapter.Items[selectedPosition].Label);
 
                     newFragment.SetTargetFragment(this, (int)DialogRequest.Edit);
 

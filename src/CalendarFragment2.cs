@@ -539,7 +539,7 @@ namespace App.Calendar
             isExporting = true;
             if (ParentFragmentManager.FindFragmentByTag(StringTable.Get(38162)) == null)
             {
-                CalendarFragment2.progressDialog = MessageDialog.Create2(GetString(2131820646));
+                CalendarFragment2.progressDialog = MessageDialog.Create(GetString(2131820646));
                 CalendarFragment2.progressDialog.Show(ParentFragmentManager, StringTable.Get(38162));
                 ParentFragmentManager.ExecutePendingTransactions();
             }

@@ -82,7 +82,7 @@ internal class CalendarSettingsActivity : AppCompatActivity
                 // already showing.
                 if (SupportFragmentManager.FindFragmentByTag("inputFragment") == null)
                 {
-                    var dialog = TextInputDialog.Create5(GetString(Resource.String.hint_event), string.Empty);
+                    var dialog = TextInputDialog.Create(GetString(Resource.String.hint_event), string.Empty);
                     // The request code passed here comes back as requestCode in OnActivityResult,
                     // which decides how the dialog's result is applied.
                     dialog.SetTargetFragment(null, (int)ActivityRequestCode.Add);
@@ -118,7 +118,7 @@ internal class CalendarSettingsActivity : AppCompatActivity
                 var selectedItem = adapter.Items[selectedPosition];
                 if (SupportFragmentManager.FindFragmentByTag("inputFragment") == null)
                 {
-                    var inputDialog = TextInputDialog.Create5(GetString(Resource.String.hint_event), selectedItem.Description);
+                    var inputDialog = TextInputDialog.Create(GetString(Resource.String.hint_event), selectedItem.Description);
                     inputDialog.SetTargetFragment(null, (int)ActivityRequestCode.Edit);
                     inputDialog.Show(SupportFragmentManager, "inputFragment");
                 }
@@ -134,7 +134,7 @@ internal class CalendarSettingsActivity : AppCompatActivity
             case Resource.Id.item_delete:
                 if (SupportFragmentManager.FindFragmentByTag("deleteItemMessageFragment") == null)
                 {
-                    var messageDialog = TextViewDialog.Create4(adapter.Items[selectedPosition].Description, GetString(Resource.String.message_deleteCalendar));
+                    var messageDialog = TextViewDialog.Create(adapter.Items[selectedPosition].Description, GetString(Resource.String.message_deleteCalendar));
                     messageDialog.SetTargetFragment(null, (int)ActivityRequestCode.Delete);
                     messageDialog.Show(SupportFragmentManager, "deleteItemMessageFragment");
                 }

@@ -23,7 +23,7 @@ namespace App.Calendar
         {
         }
 
-        public static ChoiceDialog Create3 (string title, string[] items, int selected)
+        public static ChoiceDialog Create (string title, string[] items, int selected)
         {
             var frag = new ChoiceDialog();
             var bun = new Bundle();

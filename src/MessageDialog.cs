@@ -7,7 +7,7 @@ using ScrollCalendar;
 namespace App.Calendar
 {
     /// <summary>
-    /// Non-cancelable box that shows a single text passed in through Create2.
+    /// Non-cancelable box that shows a single text passed in through Create.
     /// </summary>
     internal class MessageDialog: AndroidX.Fragment.App.DialogFragment
     {
@@ -17,7 +17,7 @@ namespace App.Calendar
         {
         }
 
-        public static MessageDialog Create2 (string text)
+        public static MessageDialog Create (string text)
         {
             var frag = new MessageDialog();
             var bun = new Bundle();

@@ -262,7 +262,7 @@ namespace App.Calendar
                 return;
             }
 
-            progressDialog = MessageDialog.Create2(GetString(Resource.String.message_exporting));
+            progressDialog = MessageDialog.Create(GetString(Resource.String.message_exporting));
             progressDialog.Show(SupportFragmentManager, "progress_dialog");
 
             isBusy = true;
@@ -334,7 +334,7 @@ namespace App.Calendar
                 return;
             }
 
-            progressDialog = MessageDialog.Create2(GetString(Resource.String.message_importing));
+            progressDialog = MessageDialog.Create(GetString(Resource.String.message_importing));
             progressDialog.Show(SupportFragmentManager, "progress_dialog");
 
             isBusy = true;
@@ -391,7 +391,7 @@ namespace App.Calendar
                 // of the items above.
                 var checked_number = (int)MainApplication.Settings.NightMode;
 
-                var dialog = ChoiceDialog.Create3(title, items, checked_number);
+                var dialog = ChoiceDialog.Create(title, items, checked_number);
                 // The target code here becomes the request code that OnActivityResult switches on.
                 dialog.SetTargetFragment(null, 1);
                 dialog.Show(this.SupportFragmentManager, "single_choice");
@@ -418,7 +418,7 @@ namespace App.Calendar
                 // listed above.
                 var checked_number = (int)MainApplication.Settings.TextSize;
 
-                var dialog = ChoiceDialog.Create3(title, items, checked_number);
+                var dialog = ChoiceDialog.Create(title, items, checked_number);
                 dialog.SetTargetFragment(null, 2);
                 dialog.Show(this.SupportFragmentManager, "single_choice");
             }

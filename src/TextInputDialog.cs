@@ -10,7 +10,7 @@ using ScrollCalendar;
 namespace App.Calendar
 {
     /// <summary>
-    /// Text-entry dialog prefilled from Create5 that returns the typed text on OK.
+    /// Text-entry dialog prefilled from Create that returns the typed text on OK.
     /// </summary>
     internal class TextInputDialog: AndroidX.Fragment.App.DialogFragment
     {
@@ -27,7 +27,7 @@ namespace App.Calendar
         {
         }
 
-        public static TextInputDialog Create5 (string title, string text)
+        public static TextInputDialog Create (string title, string text)
         {
             var frag = new TextInputDialog();
             var bun = new Bundle();

@@ -26,7 +26,7 @@ namespace App.Calendar
         {
         }
 
-        public static TextViewDialog Create4 (string title, string text)
+        public static TextViewDialog Create (string title, string text)
         {
             var frag = new TextViewDialog();
             var bun = new Bundle();

@@ -12,8 +12,8 @@ namespace App.Calendar.Tests
         {
             Func<DialogFragment>[] dialogs =
             {
-                DatePickerFragment.Create, TabbedDialog.Create, () => ChoiceDialog.Create3("t", new[] { "a" }, 0),
-                () => TextInputDialog.Create5("t", "a"), () => TextViewDialog.Create4("t", "a"),
+                DatePickerFragment.Create, TabbedDialog.Create, () => ChoiceDialog.Create("t", new[] { "a" }, 0),
+                () => TextInputDialog.Create("t", "a"), () => TextViewDialog.Create("t", "a"),
             };
             foreach (var create in dialogs)
             {
