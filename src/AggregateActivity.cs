@@ -24,7 +24,7 @@ namespace App.Calendar {
 			position = Intent.GetIntExtra(StringTable.Get(37944), 0);
 			// Single throws if no loaded entry has this position, or if more than one does.
 			// Position 0 is used when the intent carries none.
-			style = MainApplication.Instance.LoadedAds.Where(item => item.Position == position).Single();
+			style = MainApplication.Instance.LoadedStyles.Where(item => item.Position == position).Single();
 
 			AndroidX.AppCompat.Widget.Toolbar toolbar = FindViewById<AndroidX.AppCompat.Widget.Toolbar>(2131296793);
 			SetSupportActionBar(toolbar);

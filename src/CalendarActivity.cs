@@ -318,7 +318,7 @@ namespace App.Calendar {
 		protected override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data) {
 			switch ((ActivityResultAction)requestCode) {
 				case ActivityResultAction.ReloadHost:
-					MainApplication.Instance.FilterAds();
+					MainApplication.Instance.LoadStyles();
 					calendarFragment.UpdateSelectedDate(this.currentMonth);
 					break;
 				case ActivityResultAction.RefreshView:
@@ -460,7 +460,7 @@ namespace App.Calendar {
 				Toast.MakeText(this, Resource.String.ImportParseErrorMessage, Android.Widget.ToastLength.Long).Show();
 			else {
 				Toast.MakeText(this, Resource.String.ImportSuccessful, Android.Widget.ToastLength.Long).Show();
-				MainApplication.Instance.FilterAds();
+				MainApplication.Instance.LoadStyles();
 				// Any CalendarActivity with its receiver registered redraws the current month on
 				// this broadcast.
 				Intent refreshIntent = new Intent();
@@ -529,7 +529,7 @@ namespace App.Calendar {
 				}
 			}
 
-			MainApplication.Instance.FilterAds();
+			MainApplication.Instance.LoadStyles();
 		}
 		private void OnPopupDismissed() {
 			this.calendarFragment.UpdateSelectedDate(this.currentMonth);

@@ -56,7 +56,7 @@ namespace App.Calendar {
 
             // Single throws unless exactly one loaded series has Position equal to mDays; the same
             // lookup runs again in RefreshSelection.
-            this.data = MainApplication.Instance.LoadedAds.Single(i => i.Position == this.mDays);
+            this.data = MainApplication.Instance.LoadedStyles.Single(i => i.Position == this.mDays);
 
             recyclerAdapter = new MonthAdapter(mDays);
             recyclerAdapter.StartDate = mDate;
@@ -128,7 +128,7 @@ namespace App.Calendar {
         /// in sync.
         /// </summary>
         public void RefreshSelection() {
-            this.data = MainApplication.Instance.LoadedAds.Single(i => i.Position == this.mDays);
+            this.data = MainApplication.Instance.LoadedStyles.Single(i => i.Position == this.mDays);
             LoadChartData();
             recyclerAdapter.Months = this.chartData;
             recyclerAdapter.NotifyDataSetChanged();

@@ -340,7 +340,7 @@ namespace App.Calendar
             LinearLayout summaryLayout;
             ScrollView summaryScroll;
             int index;
-            List<SeriesStyle> styles = MainApplication.Instance.VisibleAds;
+            List<SeriesStyle> styles = MainApplication.Instance.VisibleStyles;
             LinearLayout buttonLayout = rootView.FindViewById<LinearLayout>(2131296527);
             buttonLayout.RemoveAllViews();
             summaryLayout = rootView.FindViewById<LinearLayout>(2131296526);
@@ -544,7 +544,7 @@ namespace App.Calendar
                 ParentFragmentManager.ExecutePendingTransactions();
             }
             // Single throws unless exactly one loaded calendar matches the selected position.
-            SeriesStyle style = System.Linq.Enumerable.Single<SeriesStyle>(MainApplication.Instance.LoadedAds, job.MatchesCalendar);
+            SeriesStyle style = System.Linq.Enumerable.Single<SeriesStyle>(MainApplication.Instance.LoadedStyles, job.MatchesCalendar);
             job.Extension = StringTable.Get(38261);
             if (format == CalendarFragment2.ExportFormat.Attachment)
                 job.Extension = StringTable.Get(40506);
@@ -697,11 +697,11 @@ namespace App.Calendar
                 Java.IO.File target = new Java.IO.File(Directory, FileName);
                 if (Format == ExportFormat.Attachment)
                 {
-                    textBuilder = new ReportBuilder(System.Linq.Enumerable.Single(MainApplication.Instance.LoadedAds, MatchesPrimaryCalendar));
+                    textBuilder = new ReportBuilder(System.Linq.Enumerable.Single(MainApplication.Instance.LoadedStyles, MatchesPrimaryCalendar));
                 }
                 else
                 {
-                    calendarBuilder = new CalendarReportBuilder(System.Linq.Enumerable.Single(MainApplication.Instance.LoadedAds, MatchesSecondaryCalendar));
+                    calendarBuilder = new CalendarReportBuilder(System.Linq.Enumerable.Single(MainApplication.Instance.LoadedStyles, MatchesSecondaryCalendar));
                 }
                 // Reads every entry of the selected calendar into the builder chosen by format.
                 // Attachment uses ReportBuilder and the text export uses CalendarReportBuilder.

@@ -90,7 +90,7 @@ namespace App.Calendar
 				db.LoadItemsByKey(key, out items);
 			holder.Entries.Clear();
 			holder.ContentLayout.RemoveAllViews();
-			foreach (var style in MainApplication.Instance.VisibleAds)
+			foreach (var style in MainApplication.Instance.VisibleStyles)
 			{
 				var entry = items.FirstOrDefault(item => item.Index == style.Position) ?? new CalendarEntry { Date = date, Index = style.Position };
 				holder.Entries.Add(entry);

@@ -60,7 +60,7 @@ namespace App.Calendar
         {
             get
             {
-                return MainApplication.Instance.LoadedAds;
+                return MainApplication.Instance.LoadedStyles;
             }
         }
 

@@ -19,7 +19,7 @@ namespace App.Calendar
         private static SQLiteDatabase _db;
         private AppSettings _appSettings;
         private List<SeriesStyle> _items = new List<SeriesStyle>();
-        private List<SeriesStyle> _itemsFormat = new List<SeriesStyle>();
+        private List<SeriesStyle> _visibleItems = new List<SeriesStyle>();
         public static MainApplication Instance { get; private set; }
         public static AppSettings Settings
         {
@@ -45,15 +45,15 @@ namespace App.Calendar
                 return _db;
             }
         }
-        public List<SeriesStyle> LoadedAds
+        public List<SeriesStyle> LoadedStyles
         {
             get { return this._items; }
             private set { this._items = value; }
         }
-        public List<SeriesStyle> VisibleAds
+        public List<SeriesStyle> VisibleStyles
         {
-            get { return this._itemsFormat; }
-            private set { this._itemsFormat = value; }
+            get { return this._visibleItems; }
+            private set { this._visibleItems = value; }
         }
 
         /// <summary>
@@ -89,19 +89,19 @@ namespace App.Calendar
         public override void OnCreate()
         {
             base.OnCreate();
-            // The ad service is started before the entries load, so FilterAds runs after it.
+            // The ad service is started before the entries load, so LoadStyles runs after it.
             MobileAds.Initialize(this);
-            FilterAds();
+            LoadStyles();
         }
-        public void FilterAds()
+        public void LoadStyles()
         {
             using (CalendarDatabase dbh = new CalendarDatabase(Instance.ApplicationContext))
             {
                 dbh.LoadEntries(out var items);
-                this.LoadedAds = items;
-                // VisibleAds is a new list built from LoadedAds, so it is only refreshed when
-                // FilterAds runs again.
-                this.VisibleAds = this.LoadedAds.Where((i) => i.IsVisible).ToList();
+                this.LoadedStyles = items;
+                // VisibleStyles is a new list built from LoadedStyles, so it is only refreshed when
+                // LoadStyles runs again.
+                this.VisibleStyles = this.LoadedStyles.Where((i) => i.IsVisible).ToList();
             }
         }
 

@@ -40,7 +40,7 @@ namespace App.Calendar
                 selectedId = value;
                 // Single throws unless exactly one loaded style has a Position equal to the id, so
                 // the id must match one style.
-                selectedStyle = MainApplication.Instance.LoadedAds.Where(IsSelectedStyle).Single();
+                selectedStyle = MainApplication.Instance.LoadedStyles.Where(IsSelectedStyle).Single();
             }
         }
         public DateTime StartDate

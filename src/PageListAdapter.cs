@@ -21,7 +21,7 @@ namespace App.Calendar
         /// Read on every access, so a different list object assigned to the application shows up
         /// here without rebinding the adapter.
         /// </summary>
-        public List<SeriesStyle> Items { get { return MainApplication.Instance.LoadedAds; } }
+        public List<SeriesStyle> Items { get { return MainApplication.Instance.LoadedStyles; } }
         public override int ItemCount => Items.Count;
 
         public SeriesStyle GetItem(int position)

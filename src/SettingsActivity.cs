@@ -360,7 +360,7 @@ namespace App.Calendar
             if (worker.succeeded)
             {
                 Toast.MakeText(this, Resource.String.toast_import_complete, ToastLength.Long).Show();
-                MainApplication.Instance.FilterAds();
+                MainApplication.Instance.LoadStyles();
             }
             else
             {
