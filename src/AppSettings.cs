@@ -8,18 +8,18 @@ namespace App.Calendar
     /// </summary>
     internal class AppSettings
     {
-        private BackupMode _colorFadeState;
-        private RestoreMode _itemColor;
+        private BackupMode _nightMode;
+        private RestoreMode _textSize;
 
         public BackupMode NightMode
         {
             get
             {
-                return _colorFadeState;
+                return _nightMode;
             }
             set
             {
-                _colorFadeState = value;
+                _nightMode = value;
                 // Stored as the enum's integer text so LoadSettings can parse it back with
                 // ParseIntOrDefault.
                 SaveSetting(StringTable.Get(37817), ((int)value).ToString());
@@ -32,11 +32,11 @@ namespace App.Calendar
         {
             get
             {
-                return _itemColor;
+                return _textSize;
             }
             set
             {
-                _itemColor = value;
+                _textSize = value;
                 SaveSetting(StringTable.Get(40010), ((int)value).ToString());
             }
         }
@@ -44,21 +44,21 @@ namespace App.Calendar
         /// <summary>
         /// Only NONE and FULL have labels; any other value gives an empty string.
         /// </summary>
-        public static string NightModeLabel(BackupMode fadeState)
+        public static string NightModeLabel(BackupMode nightMode)
         {
-            if (fadeState == BackupMode.NONE)
+            if (nightMode == BackupMode.NONE)
             {
                 return Application.Context.GetString(Resource.String.FadeNone);
             }
-            else if (fadeState == BackupMode.FULL)
+            else if (nightMode == BackupMode.FULL)
             {
                 return Application.Context.GetString(Resource.String.FadeFull);
             }
             return string.Empty;
         }
-        public static string FontSizeLabel(RestoreMode itemColor)
+        public static string FontSizeLabel(RestoreMode textSize)
         {
-            switch (itemColor)
+            switch (textSize)
             {
                 case RestoreMode.RED:
                     {
@@ -86,9 +86,9 @@ namespace App.Calendar
         /// Maps each text size to a number, e.g. YELLOW gives 15. Unknown values fall back to 12,
         /// the same as BLUE, the default used when nothing is stored.
         /// </summary>
-        public static int FontSizeValue(RestoreMode itemColor)
+        public static int FontSizeValue(RestoreMode textSize)
         {
-            switch (itemColor)
+            switch (textSize)
             {
                 case RestoreMode.RED:
                     {
@@ -138,20 +138,20 @@ namespace App.Calendar
                 {
                     // A stored value that does not parse becomes 0, which is cast to the enum
                     // without a range check.
-                    _colorFadeState = (BackupMode)StringExtensions.ParseIntOrDefault(settings[StringTable.Get(37817)], 0);
+                    _nightMode = (BackupMode)StringExtensions.ParseIntOrDefault(settings[StringTable.Get(37817)], 0);
                 }
                 else
                 {
                     // With no stored entry, night mode defaults to NONE and text size to BLUE.
-                    _colorFadeState = BackupMode.NONE;
+                    _nightMode = BackupMode.NONE;
                 }
                 if (settings.ContainsKey(StringTable.Get(40010)))
                 {
-                    _itemColor = (RestoreMode)StringExtensions.ParseIntOrDefault(settings[StringTable.Get(40010)], 0);
+                    _textSize = (RestoreMode)StringExtensions.ParseIntOrDefault(settings[StringTable.Get(40010)], 0);
                 }
                 else
                 {
-                    _itemColor = RestoreMode.BLUE;
+                    _textSize = RestoreMode.BLUE;
                 }
             }
         }

@@ -571,17 +571,17 @@ namespace App.Calendar
         {
             SQLiteDatabase db = WritableDatabase;
 
-            string thoroughFare, clauseDate;
+            string kindClause, clauseDate;
             switch (kind)
             {
                 case CalendarKind.Sum:
-                    thoroughFare = StringTable.Get(37611);
+                    kindClause = StringTable.Get(37611);
                     break;
                 case CalendarKind.Value:
-                    thoroughFare = StringTable.Get(37547);
+                    kindClause = StringTable.Get(37547);
                     break;
                 default:
-                    thoroughFare = StringTable.Get(37724);
+                    kindClause = StringTable.Get(37724);
                     break;
             }
             clauseDate = StringTable.Get(37509);
@@ -590,7 +590,7 @@ namespace App.Calendar
             // only as a bound argument, with a fixed suffix appended before binding.
             ICursor cursor = db.RawQuery(string.Concat(
                 StringTable.Get(37646),
-                thoroughFare,
+                kindClause,
                 StringTable.Get(37637),
                 day.ToString(),
                 clauseDate,

@@ -28,7 +28,7 @@ namespace App.Calendar {
         View chartView;
 
         DateTime mDate;
-        int mDays;
+        int mPosition;
 
         SeriesStyle data;
         YearChartData chartData;
@@ -37,11 +37,11 @@ namespace App.Calendar {
         /// Stores the date as ticks and days as an int in the arguments so both values survive the
         /// fragment being recreated.
         /// </summary>
-        public static CalendarFragment NewInstance(DateTime date, int days) {
+        public static CalendarFragment NewInstance(DateTime date, int position) {
             CalendarFragment frag = new CalendarFragment();
             Bundle b = new Bundle();
             b.PutLong(SelectedMonth, date.Ticks);
-            b.PutInt(Calendar, days);
+            b.PutInt(Calendar, position);
             frag.Arguments = b;
             return frag;
         }
@@ -52,13 +52,13 @@ namespace App.Calendar {
             // time
             mDate = new DateTime(this.Arguments.GetLong(SelectedMonth));
             // days
-            mDays = this.Arguments.GetInt(Calendar);
+            mPosition = this.Arguments.GetInt(Calendar);
 
-            // Single throws unless exactly one loaded series has Position equal to mDays; the same
+            // Single throws unless exactly one loaded series has Position equal to mPosition; the same
             // lookup runs again in RefreshSelection.
-            this.data = MainApplication.Instance.LoadedStyles.Single(i => i.Position == this.mDays);
+            this.data = MainApplication.Instance.LoadedStyles.Single(i => i.Position == this.mPosition);
 
-            recyclerAdapter = new MonthAdapter(mDays);
+            recyclerAdapter = new MonthAdapter(mPosition);
             recyclerAdapter.StartDate = mDate;
 
             // Chart data must be loaded before the adapter gets Months and before OnCreateView
@@ -128,7 +128,7 @@ namespace App.Calendar {
         /// in sync.
         /// </summary>
         public void RefreshSelection() {
-            this.data = MainApplication.Instance.LoadedStyles.Single(i => i.Position == this.mDays);
+            this.data = MainApplication.Instance.LoadedStyles.Single(i => i.Position == this.mPosition);
             LoadChartData();
             recyclerAdapter.Months = this.chartData;
             recyclerAdapter.NotifyDataSetChanged();
@@ -139,7 +139,7 @@ namespace App.Calendar {
             this.chartData = new YearChartData();
             // Loads the year of mDate for this series; the adapter only starts using it once
             // Months is assigned.
-            this.chartData.LoadYear(this.data.Mode, this.mDays, this.mDate.Year, -1);
+            this.chartData.LoadYear(this.data.Mode, this.mPosition, this.mDate.Year, -1);
         }
 
         void UpdateChartData() {

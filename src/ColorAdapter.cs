@@ -141,7 +141,7 @@ namespace App.Calendar
             linearLayout.LayoutParameters = new LinearLayout.LayoutParams(-1, DensityConverter.ToPixels(40), 0);
             linearLayout.Orientation = Orientation.Vertical;
 
-            TextView txtDayOfWeek = new TextView(parent.Context).Apply(
+            TextView swatch = new TextView(parent.Context).Apply(
             textView =>
             {
                 // Equal 35dp width and height keep the swatch square so the large corner radius
@@ -152,10 +152,10 @@ namespace App.Calendar
                 };
                 textView.LayoutParameters = layoutParams;
             });
-            linearLayout.AddView(txtDayOfWeek);
+            linearLayout.AddView(swatch);
 
-            var vh = new ColorViewHolder(linearLayout) { Label = txtDayOfWeek };
-            txtDayOfWeek.Click += (sender, e) =>
+            var vh = new ColorViewHolder(linearLayout) { Label = swatch };
+            swatch.Click += (sender, e) =>
             {
                 if (ColorSelected != null)
                 {
@@ -172,14 +172,14 @@ namespace App.Calendar
             var holder = viewHolder as ColorViewHolder;
             // A new drawable per bind, because each swatch needs its own fill colour and a shared
             // drawable would show one colour everywhere.
-            var catColor = new Android.Graphics.Drawables.GradientDrawable();
+            var background = new Android.Graphics.Drawables.GradientDrawable();
             // 1 is in raw pixels, not converted from dp, so the outline stays one pixel thick on
             // every density.
-            catColor.SetStroke(1, new Color(ContextCompat.GetColor(Android.App.Application.Context, Resource.Color.gray)));
+            background.SetStroke(1, new Color(ContextCompat.GetColor(Android.App.Application.Context, Resource.Color.gray)));
             // A radius far beyond half the 35dp side rounds the square into a circle.
-            catColor.SetCornerRadius(DensityConverter.ToPixels(100));
-            catColor.SetColor((int)Colors[position]);
-            holder.Label.Background = catColor;
+            background.SetCornerRadius(DensityConverter.ToPixels(100));
+            background.SetColor((int)Colors[position]);
+            holder.Label.Background = background;
         }
 
         // Define a simple view holder

@@ -36,20 +36,20 @@ namespace App.Calendar
             ItemListAdapter.ItemCheckState checkState = new ItemListAdapter.ItemCheckState();
             checkState.owner = this;
             checkState.item = this.Items[position];
-            Android.Views.View view2 = Android.Views.LayoutInflater.From(parent.Context).Inflate(2131493007, parent, false);
-            ItemListAdapter.ListItemViewHolder s_holder = new ItemListAdapter.ListItemViewHolder
+            Android.Views.View view = Android.Views.LayoutInflater.From(parent.Context).Inflate(2131493007, parent, false);
+            ItemListAdapter.ListItemViewHolder holder = new ItemListAdapter.ListItemViewHolder
             {
-                CheckBox = view2.FindViewById<Android.Widget.CheckBox>(2131296378),
-                Label = view2.FindViewById<Android.Widget.TextView>(2131296767)
+                CheckBox = view.FindViewById<Android.Widget.CheckBox>(2131296378),
+                Label = view.FindViewById<Android.Widget.TextView>(2131296767)
             };
             // Click rather than CheckedChange is used, so setting Checked in code below does not
             // raise ItemChecked.
-            s_holder.CheckBox.Click += new EventHandler(checkState.OnCheckChanged);
-            s_holder.CheckBox.Checked = checkState.item.IsVisible;
-            s_holder.CheckBox.Text = checkState.item.Description;
-            s_holder.Label.SetBackgroundColor(checkState.item.Color);
-            view2.Tag = s_holder;
-            return view2;
+            holder.CheckBox.Click += new EventHandler(checkState.OnCheckChanged);
+            holder.CheckBox.Checked = checkState.item.IsVisible;
+            holder.CheckBox.Text = checkState.item.Description;
+            holder.Label.SetBackgroundColor(checkState.item.Color);
+            view.Tag = holder;
+            return view;
         }
 
         /// <summary>

@@ -9,7 +9,7 @@ namespace App.Calendar
     /// </summary>
     class MonthData
     {
-        public DateTime a;
+        public DateTime Date;
         public List<DataPoint> Points = new List<DataPoint>();
         public DataPoint Total = new DataPoint();
     }

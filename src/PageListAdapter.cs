@@ -36,14 +36,14 @@ namespace App.Calendar
             View itemView = LayoutInflater.From(parent.Context).
                         Inflate(Resource.Layout.catitem, parent, false);
 
-            TextView txtDayOfWeek = itemView.FindViewById<TextView>(Resource.Id.title);
+            TextView titleView = itemView.FindViewById<TextView>(Resource.Id.title);
             TextView catColor = itemView.FindViewById<TextView>(Resource.Id.catColor);
             ImageView deleteImg = itemView.FindViewById<ImageView>(Resource.Id.deleteImg);
             ImageView dragImg = itemView.FindViewById<ImageView>(Resource.Id.dragImg);
 
             // Icon holds the delete image; the drag image is not kept on the holder and is only
             // wired up below.
-            var vh = new ItemViewHolder(itemView) { TitleLabel = txtDayOfWeek, Subtitle = catColor, Icon = deleteImg };
+            var vh = new ItemViewHolder(itemView) { TitleLabel = titleView, Subtitle = catColor, Icon = deleteImg };
 
             // Handlers read vh.AdapterPosition at tap time rather than capturing a position, so
             // they stay correct when holders are recycled or items move.
@@ -55,7 +55,7 @@ namespace App.Calendar
                 }
             };
 
-            txtDayOfWeek.Click += (sender, e) =>
+            titleView.Click += (sender, e) =>
             {
                 if (ItemSelected != null)
                 {
@@ -82,11 +82,11 @@ namespace App.Calendar
         // Replace the contents of a view (invoked by the layout manager)
         public override void OnBindViewHolder(RecyclerView.ViewHolder viewHolder, int position)
         {
-            var catVh = viewHolder as ItemViewHolder;
+            var holder = viewHolder as ItemViewHolder;
             // Subtitle shows no text; it only carries the category colour as its background.
-            catVh.TitleLabel.Text = Items[position].Description;
+            holder.TitleLabel.Text = Items[position].Description;
             // Color is passed as a packed ARGB int to the Color constructor.
-            catVh.Subtitle.SetBackgroundColor(new Color(Items[position].Color));
+            holder.Subtitle.SetBackgroundColor(new Color(Items[position].Color));
         }
 
         // Define a simple view holder

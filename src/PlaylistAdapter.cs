@@ -16,16 +16,16 @@ namespace App.Calendar
         /// Loads the column's entries once at construction; later database changes are not picked
         /// up until a new adapter is built.
         /// </summary>
-        public PlaylistAdapter(int con)
+        public PlaylistAdapter(int column)
         {
-            this.column = con;
+            this.column = column;
             // The database is disposed as soon as the list is loaded, so the adapter keeps no open
             // connection.
-            using (CalendarDatabase s_Config = new CalendarDatabase(Android.App.Application.Context))
+            using (CalendarDatabase database = new CalendarDatabase(Android.App.Application.Context))
             {
-                List<DisplayOptions> folderByConId;
-                s_Config.LoadLinks(con, out folderByConId);
-                this.Items = folderByConId;
+                List<DisplayOptions> links;
+                database.LoadLinks(column, out links);
+                this.Items = links;
             }
         }
 
@@ -59,7 +59,7 @@ namespace App.Calendar
         {
             // The new entry goes last, so its Row equals the count before adding; with 3 entries
             // it gets Row 3 and position 3.
-            int num = this.Items.Count;
+            int position = this.Items.Count;
             // Existing entries are renumbered first so the new Row continues an unbroken 0-based
             // sequence.
             for (int index = 0; index < this.Items.Count; index++)
@@ -67,13 +67,13 @@ namespace App.Calendar
                 this.Items[index].Row = index;
             }
             List<DisplayOptions> folderList = this.Items;
-            DisplayOptions s_FolderTmp = new DisplayOptions();
+            DisplayOptions item = new DisplayOptions();
             // New entries take the adapter's column so they belong with the entries loaded for it.
-            s_FolderTmp.Column = this.column;
-            s_FolderTmp.Row = num;
-            s_FolderTmp.Label = label;
-            folderList.Add(s_FolderTmp);
-            base.NotifyItemInserted(num);
+            item.Column = this.column;
+            item.Row = position;
+            item.Label = label;
+            folderList.Add(item);
+            base.NotifyItemInserted(position);
         }
 
         public void RemoveItem(int position)
@@ -100,36 +100,36 @@ namespace App.Calendar
         /// One handler object per created view captures the holder, so the events report the
         /// holder's current AdapterPosition rather than the position at bind time.
         /// </summary>
-        public override RecyclerView.ViewHolder OnCreateViewHolder(Android.Views.ViewGroup anas, int vseym)
+        public override RecyclerView.ViewHolder OnCreateViewHolder(Android.Views.ViewGroup parent, int viewType)
         {
             Android.Views.View view;
-            TextView content_text;
-            PlaylistAdapter.RecyclerItemViewHolder col_holder;
-            PlaylistAdapter.ViewClickHandlers s1;
-            s1 = new PlaylistAdapter.ViewClickHandlers();
-            s1.owner = this;
-            view = Android.Views.LayoutInflater.From(anas.Context).Inflate(2131493013, anas, false);
-            col_holder = new PlaylistAdapter.RecyclerItemViewHolder(view);
-            s1.holder = col_holder;
-            content_text = view.FindViewById<TextView>(2131296775);
-            content_text.Click += new EventHandler(s1.OnItemClick);
-            col_holder.TitleView = content_text;
+            TextView titleView;
+            PlaylistAdapter.RecyclerItemViewHolder holder;
+            PlaylistAdapter.ViewClickHandlers handlers;
+            handlers = new PlaylistAdapter.ViewClickHandlers();
+            handlers.owner = this;
+            view = Android.Views.LayoutInflater.From(parent.Context).Inflate(2131493013, parent, false);
+            holder = new PlaylistAdapter.RecyclerItemViewHolder(view);
+            handlers.holder = holder;
+            titleView = view.FindViewById<TextView>(2131296775);
+            titleView.Click += new EventHandler(handlers.OnItemClick);
+            holder.TitleView = titleView;
             // The thumbnail view is kept on the handler so ThumbnailClicked can pass it as the
             // sender.
-            s1.thumbnailView = view.FindViewById<Android.Widget.ImageView>(2131296496);
-            s1.thumbnailView.Click += new EventHandler(s1.OnThumbnailClick);
+            handlers.thumbnailView = view.FindViewById<Android.Widget.ImageView>(2131296496);
+            handlers.thumbnailView.Click += new EventHandler(handlers.OnThumbnailClick);
             // This image raises ItemTouched on touch-down.
-            view.FindViewById<Android.Widget.ImageView>(2131296497).Touch += new EventHandler<Android.Views.View.TouchEventArgs>(s1.OnItemTouch);
-            return col_holder;
+            view.FindViewById<Android.Widget.ImageView>(2131296497).Touch += new EventHandler<Android.Views.View.TouchEventArgs>(handlers.OnItemTouch);
+            return holder;
         }
 
         public override void OnBindViewHolder(RecyclerView.ViewHolder viewHolder, int position)
         {
-            PlaylistAdapter.RecyclerItemViewHolder s_holder = viewHolder as PlaylistAdapter.RecyclerItemViewHolder;
-            s_holder.TitleView.Text = this.Items[position].Label;
+            PlaylistAdapter.RecyclerItemViewHolder holder = viewHolder as PlaylistAdapter.RecyclerItemViewHolder;
+            holder.TitleView.Text = this.Items[position].Label;
             // The holder keeps the bound entry so event subscribers can reach it through
             // Holder.Item.
-            s_holder.Item = this.Items[position];
+            holder.Item = this.Items[position];
         }
 
         private int column;
@@ -138,7 +138,7 @@ namespace App.Calendar
 
         internal class RecyclerItemViewHolder : RecyclerView.ViewHolder
         {
-            public RecyclerItemViewHolder(Android.Views.View s_Itm) : base(s_Itm)
+            public RecyclerItemViewHolder(Android.Views.View itemView) : base(itemView)
             {
             }
 

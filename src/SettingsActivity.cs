@@ -448,11 +448,11 @@ namespace App.Calendar
 
             internal void CopyBackup()
             {
-                var data_dir = owner.GetDatabasePath("my_planner.db");
+                var database_file = owner.GetDatabasePath("my_planner.db");
 
                 // If there is no database file yet, the worker only toasts, and fileUri stays null,
                 // so nothing is shared.
-                if (!data_dir.Exists())
+                if (!database_file.Exists())
                 {
                     owner.RunOnUiThread(() =>
                     {
@@ -499,7 +499,7 @@ namespace App.Calendar
 
                     // Overwriting is allowed, so a repeated export on the same day replaces the
                     // earlier copy.
-                    File.Copy(data_dir.CanonicalPath, cache_file.CanonicalPath, true);
+                    File.Copy(database_file.CanonicalPath, cache_file.CanonicalPath, true);
 
                     // The authority string must match the FileProvider declared for the app.
                     // Otherwise GetUriForFile throws and no Uri is shared.
@@ -523,20 +523,20 @@ namespace App.Calendar
             {
                 try
                 {
-                    var origin_dir = owner.GetDatabasePath("my_planner_backup.db");
+                    var backup_file = owner.GetDatabasePath("my_planner_backup.db");
                     Java.IO.BufferedInputStream bis = new Java.IO.BufferedInputStream(owner.ContentResolver.OpenInputStream(this.sourceUri));
-                    Java.IO.BufferedOutputStream bos = new Java.IO.BufferedOutputStream(File.OpenWrite(origin_dir.CanonicalPath));
+                    Java.IO.BufferedOutputStream bos = new Java.IO.BufferedOutputStream(File.OpenWrite(backup_file.CanonicalPath));
 
                     byte[] bytes = new byte[4096];
-                    int num;
+                    int bytes_read;
 
                     try
                     {
                         // Read returns -1 at end of stream, so the loop copies the picked content in
                         // chunks of up to 4096 bytes until it is exhausted.
-                        while ((num = bis.Read(bytes)) != -1)
+                        while ((bytes_read = bis.Read(bytes)) != -1)
                         {
-                            bos.Write(bytes, 0, num);
+                            bos.Write(bytes, 0, bytes_read);
                         }
 
                         bos.Flush();
@@ -548,7 +548,7 @@ namespace App.Calendar
                         bis.Close();
                     }
 
-                    var data_dir = owner.GetDatabasePath("my_planner.db");
+                    var database_file = owner.GetDatabasePath("my_planner.db");
                     SQLiteDatabase db = null;
                     Android.Database.ICursor count = null;
 
@@ -556,7 +556,7 @@ namespace App.Calendar
                     {
                         // The downloaded copy is opened read-only, so checking it never changes
                         // the file that may later replace the live database.
-                        db = SQLiteDatabase.OpenDatabase(origin_dir.CanonicalPath, null, DatabaseOpenFlags.ReadOnly);
+                        db = SQLiteDatabase.OpenDatabase(backup_file.CanonicalPath, null, DatabaseOpenFlags.ReadOnly);
 
                         string query = "";
                         query = query + "SELECT count(*) FROM sqlite_master WHERE type='table'";
@@ -576,7 +576,7 @@ namespace App.Calendar
                         // still deletes the temporary copy.
                         if (number == 4)
                         {
-                            File.Copy(origin_dir.CanonicalPath, data_dir.CanonicalPath, true);
+                            File.Copy(backup_file.CanonicalPath, database_file.CanonicalPath, true);
 
                             this.succeeded = true;
                         }
@@ -603,18 +603,18 @@ namespace App.Calendar
 
                         // The temporary copy under the database directory is always removed,
                         // whether the check passed, failed or threw.
-                        if (origin_dir.Exists())
+                        if (backup_file.Exists())
                         {
-                            origin_dir.Delete();
+                            backup_file.Delete();
                         }
                     }
 
                     // VACUUM runs through the app's own database helper after the copy, so it acts
                     // on the file now at the live path. It also runs on the early-return path,
                     // because that return comes before this line only inside the inner try.
-                    CalendarDatabase z = new CalendarDatabase(Android.App.Application.Context);
-                    z.WritableDatabase.ExecSQL("VACUUM");
-                    z.Close();
+                    CalendarDatabase database = new CalendarDatabase(Android.App.Application.Context);
+                    database.WritableDatabase.ExecSQL("VACUUM");
+                    database.Close();
                 }
                 catch (Java.IO.FileNotFoundException)
                 {

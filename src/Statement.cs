@@ -42,8 +42,8 @@ namespace App.Calendar
                 Date = Date,
                 Period = Period
             };
-            foreach (StatementLine sec in Lines) {
-                copy.Lines.Add(sec.Clone());
+            foreach (StatementLine line in Lines) {
+                copy.Lines.Add(line.Clone());
             }
             return copy;
         }

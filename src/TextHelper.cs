@@ -52,9 +52,9 @@ namespace App.Calendar
         /// Replacements run in this order, so a later pair also sees text produced by an earlier
         /// one.
         /// </summary>
-        public static string NormalizeSymbols(string monthText)
+        public static string NormalizeSymbols(string text)
         {
-            monthText = monthText.Replace(StringTable.Get(40217), StringTable.Get(40221))
+            text = text.Replace(StringTable.Get(40217), StringTable.Get(40221))
                 .Replace(StringTable.Get(40211), StringTable.Get(40215))
                 .Replace(StringTable.Get(40213), StringTable.Get(40233))
                 .Replace(StringTable.Get(40239), StringTable.Get(40227))
@@ -76,15 +76,15 @@ namespace App.Calendar
                 .Replace(StringTable.Get(40329), StringTable.Get(40333))
                 .Replace(StringTable.Get(40323), StringTable.Get(40327));
 
-            return monthText;
+            return text;
         }
 
         /// <summary>
         /// Kinds without a case here get an empty string rather than an exception.
         /// </summary>
-        public static string GetMessage(CalendarKind dateTimeType)
+        public static string GetMessage(CalendarKind kind)
         {
-            switch (dateTimeType)
+            switch (kind)
             {
                 case CalendarKind.Sum:
                     return Application.Context.GetString(Resource.String.calllistTimeCall);

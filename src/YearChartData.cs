@@ -45,7 +45,7 @@ namespace App.Calendar
             for (int i = 0; i < 13; i++) {
                 Months.Add(new MonthData());
                 // Slot 0 is dated January 1st because month 0 is not a valid DateTime month.
-                Months[i].a = new System.DateTime(year, i == 0 ? 1 : i, 1);
+                Months[i].Date = new System.DateTime(year, i == 0 ? 1 : i, 1);
             }
             displayKind = kind;
 
