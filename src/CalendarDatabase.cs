@@ -550,8 +550,7 @@ namespace App.Calendar
                 return false;
             }
 
-            bool cursorAfterLast = cursor.IsAfterLast;
-            if (cursorAfterLast)
+            if (cursor.IsAfterLast)
             {
                 return false;
             }
@@ -614,8 +613,7 @@ namespace App.Calendar
             {
                 return false;
             }
-            bool isCursorAfterLast = cursor.IsAfterLast;
-            if (isCursorAfterLast)
+            if (cursor.IsAfterLast)
             {
                 return false;
             }

@@ -110,7 +110,7 @@ namespace App.Calendar {
             chartHolder = contentView.FindViewById<FrameLayout>(2131296468);
             layoutManager = new LinearLayoutManager(base.Context);
             recyclerView.SetLayoutManager(layoutManager);
-            DividerItemDecoration dividerItemDecoration = new DividerItemDecoration(base.Context, 1);
+            DividerItemDecoration dividerItemDecoration = new DividerItemDecoration(base.Context, DividerItemDecoration.Vertical);
             dividerItemDecoration.Drawable = AndroidX.Core.Content.ContextCompat.GetDrawable(base.Activity, 2131230869);
             recyclerView.AddItemDecoration(dividerItemDecoration);
             // Renders the chart for the current mode; a Mode matching none of the three cases

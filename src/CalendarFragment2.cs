@@ -269,8 +269,7 @@ namespace App.Calendar
             markerDrawable = ContextCompat.GetDrawable(Activity, 2131230890);
             markerDrawable.SetTint(ContextCompat.GetColor(Android.App.Application.Context, 2131100360));
             selectedMarkerDrawable = markerDrawable.GetConstantState().NewDrawable().Mutate();
-            Drawable selected = this.selectedMarkerDrawable;
-            selected.SetTint(ContextCompat.GetColor(Android.App.Application.Context, 2131100361));
+            selectedMarkerDrawable.SetTint(ContextCompat.GetColor(Android.App.Application.Context, 2131100361));
             return rootView;
         }
 
@@ -469,7 +468,7 @@ namespace App.Calendar
             }
             try
             {
-                string[] lines = combined.Split('\n').ToArray();
+                string[] lines = combined.Split('\n');
                 selectedEntry.Title = string.Empty;
                 for (int lineIndex = 0; lineIndex < lines.Length; lineIndex++)
                 {
@@ -602,7 +601,7 @@ namespace App.Calendar
                 view.Gravity = GravityFlags.Left | GravityFlags.CenterVertical;
                 view.SetPadding(DensityConverter.ToPixels(2), DensityConverter.ToPixels(0), DensityConverter.ToPixels(0), DensityConverter.ToPixels(0));
                 view.SetBackgroundColor(Tint);
-                ViewGroup.MarginLayoutParams layoutParams = new LinearLayout.LayoutParams(0, -1, 1f);
+                ViewGroup.MarginLayoutParams layoutParams = new LinearLayout.LayoutParams(0, ViewGroup.LayoutParams.MatchParent, 1f);
                 layoutParams.SetMargins(DensityConverter.ToPixels(1), DensityConverter.ToPixels(0), DensityConverter.ToPixels(0), DensityConverter.ToPixels(0));
                 view.LayoutParameters = layoutParams;
                 view.Text = Item.Description;
@@ -633,7 +632,7 @@ namespace App.Calendar
                 view.SetPadding(DensityConverter.ToPixels(2), DensityConverter.ToPixels(0), DensityConverter.ToPixels(0), DensityConverter.ToPixels(0));
                 view.SetMinHeight(DensityConverter.ToPixels(80));
                 view.SetBackgroundColor(Tint);
-                ViewGroup.MarginLayoutParams layoutParams = new LinearLayout.LayoutParams(0, -1, 1f);
+                ViewGroup.MarginLayoutParams layoutParams = new LinearLayout.LayoutParams(0, ViewGroup.LayoutParams.MatchParent, 1f);
                 layoutParams.SetMargins(DensityConverter.ToPixels(1), DensityConverter.ToPixels(0), DensityConverter.ToPixels(0), DensityConverter.ToPixels(0));
                 view.LayoutParameters = layoutParams;
                 view.Text = Summary.ToString();
@@ -728,7 +727,7 @@ namespace App.Calendar
                     finally
                     {
                         if (cursor != null)
-                            ((IDisposable)cursor).Dispose();
+                            cursor.Dispose();
                     }
                 }
                 if (textBuilder != null)

@@ -89,7 +89,7 @@ namespace App.Calendar
         private string[] SplitIntoChunks(string text, int length)
         {
             List<string> chunks = new List<string>();
-            int count = (int)Math.Ceiling((double)text.Length / (double)length);
+            int count = (int)Math.Ceiling((double)text.Length / length);
             for (int i = 0; i < count; i++)
             {
                 int start = length * i;

@@ -82,7 +82,7 @@ namespace App.Calendar
             {
                 // With no target, a one-shot pending result delivers the answer to the activity's
                 // OnActivityResult under the same request code.
-                var pendingIntent = ((Activity)Activity).CreatePendingResult(TargetRequestCode, intent, PendingIntentFlags.OneShot);
+                var pendingIntent = Activity.CreatePendingResult(TargetRequestCode, intent, PendingIntentFlags.OneShot);
                 // A failed send is swallowed so the dialog still dismisses.
                 try { pendingIntent.Send(Result.Ok); } catch { }
             }

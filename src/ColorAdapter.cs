@@ -138,7 +138,7 @@ namespace App.Calendar
             LinearLayout linearLayout = new LinearLayout(parent.Context);
             // Row is full width (-1 is MatchParent) and 40dp tall, leaving a 5dp margin around the
             // 35dp swatch.
-            linearLayout.LayoutParameters = new LinearLayout.LayoutParams(-1, DensityConverter.ToPixels(40), 0);
+            linearLayout.LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, DensityConverter.ToPixels(40), 0);
             linearLayout.Orientation = Orientation.Vertical;
 
             TextView swatch = new TextView(parent.Context).Apply(

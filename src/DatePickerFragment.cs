@@ -54,7 +54,7 @@ namespace App.Calendar
 
             if (TargetFragment == null)
             {
-                var pendingIntent = ((Activity)Activity).CreatePendingResult(TargetRequestCode, intent, PendingIntentFlags.OneShot);
+                var pendingIntent = Activity.CreatePendingResult(TargetRequestCode, intent, PendingIntentFlags.OneShot);
                 // A failed send is swallowed; the dialog still closes.
                 try { pendingIntent.Send(Result.Ok); } catch { }
             }

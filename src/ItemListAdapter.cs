@@ -24,7 +24,7 @@ namespace App.Calendar
 
         public override long GetItemId(int position)
         {
-            return (long)position;
+            return position;
         }
 
         /// <summary>

@@ -82,8 +82,7 @@ namespace App.Calendar
             list.Add(StringTable.Get(40083));
             list.Add(StringTable.Get(40114));
             list.Add(StringTable.Get(40273));
-            List<string> list2 = list;
-            MobileAds.RequestConfiguration = new RequestConfiguration.Builder().SetTestDeviceIds(list2).Build();
+            MobileAds.RequestConfiguration = new RequestConfiguration.Builder().SetTestDeviceIds(list).Build();
         }
 
         public override void OnCreate()

@@ -44,7 +44,7 @@ namespace App.Calendar
         {
             // Inflated with no parent because the AlertDialog supplies the container through
             // SetView.
-            var view = ((Activity)Activity).LayoutInflater.Inflate(Resource.Layout.DialogFragmentTextView, null, false);
+            var view = Activity.LayoutInflater.Inflate(Resource.Layout.DialogFragmentTextView, null, false);
 
             var text = Arguments.GetString(BUNDLE_TEXT);
 

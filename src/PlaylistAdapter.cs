@@ -66,13 +66,12 @@ namespace App.Calendar
             {
                 this.Items[index].Row = index;
             }
-            List<DisplayOptions> folderList = this.Items;
             DisplayOptions item = new DisplayOptions();
             // New entries take the adapter's column so they belong with the entries loaded for it.
             item.Column = this.column;
             item.Row = position;
             item.Label = label;
-            folderList.Add(item);
+            this.Items.Add(item);
             base.NotifyItemInserted(position);
         }
 
@@ -238,8 +237,7 @@ namespace App.Calendar
             {
                 // Only the Down action raises ItemTouched, so a single gesture reports once
                 // instead of on every move.
-                bool flag = e.Event.ActionMasked == Android.Views.MotionEventActions.Down;
-                if (flag)
+                if (e.Event.ActionMasked == Android.Views.MotionEventActions.Down)
                 {
                     EventHandler<PlaylistAdapter.ItemClickEventArgs> eventHandler = this.owner.ItemTouched;
                     if (eventHandler == null)

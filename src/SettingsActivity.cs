@@ -233,7 +233,7 @@ namespace App.Calendar
 
                             // Request code 4 equals RequestCode.Import, so the picked Uri arrives
                             // in OnActivityResult's Import case.
-                            StartActivityForResult(Intent.CreateChooser(intent, Resources.GetString(Resource.String.system_font_manager)), 4);
+                            StartActivityForResult(Intent.CreateChooser(intent, Resources.GetString(Resource.String.system_font_manager)), (int)RequestCode.Import);
                         }
 
                         break;
@@ -317,7 +317,7 @@ namespace App.Calendar
             intent = new Intent(Intent.ActionGetContent);
             intent.SetType("*/*");
 
-            StartActivityForResult(Intent.CreateChooser(intent, Resources.GetString(Resource.String.system_font_manager)), 4);
+            StartActivityForResult(Intent.CreateChooser(intent, Resources.GetString(Resource.String.system_font_manager)), (int)RequestCode.Import);
         }
 
         async void ImportBackup(Android.Net.Uri uri)

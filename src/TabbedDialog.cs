@@ -75,7 +75,7 @@ namespace App.Calendar
 
             if (TargetFragment == null)
             {
-                var pendingIntent = ((Activity)Activity).CreatePendingResult(TargetRequestCode, intent, PendingIntentFlags.OneShot);
+                var pendingIntent = Activity.CreatePendingResult(TargetRequestCode, intent, PendingIntentFlags.OneShot);
                 // Delivery errors are ignored so Dismiss below always runs.
                 try { pendingIntent.Send(Result.Ok); } catch { }
             }

@@ -93,7 +93,7 @@ namespace App.Calendar
             {
                 // Without a target, a one-shot pending result routes the text to the activity
                 // under the saved request code.
-                var pendingIntent = ((Activity)Activity).CreatePendingResult(TargetRequestCode, intent, PendingIntentFlags.OneShot);
+                var pendingIntent = Activity.CreatePendingResult(TargetRequestCode, intent, PendingIntentFlags.OneShot);
                 // Send failures are ignored.
                 try { pendingIntent.Send(Result.Ok); } catch { }
             }

@@ -84,7 +84,7 @@ namespace App.Calendar
             // No target means the activity receives the result via a one-shot pending result.
             if (TargetFragment == null)
             {
-                var pendingIntent = ((Activity)Activity).CreatePendingResult(TargetRequestCode, intent, PendingIntentFlags.OneShot);
+                var pendingIntent = Activity.CreatePendingResult(TargetRequestCode, intent, PendingIntentFlags.OneShot);
                 // A failed send is swallowed so the dialog is still dismissed.
                 try { pendingIntent.Send(Result.Ok); } catch { }
             }
